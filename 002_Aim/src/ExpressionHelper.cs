@@ -1,0 +1,24 @@
+namespace Aim {
+    using System.Linq.Expressions;
+    using System.Reflection;
+
+    /// <summary>
+    /// Helper functions for Expressions
+    /// </summary>
+    public static class ExpressionHelper {
+
+        public static MemberInfo MemberInfo(this Expression expression) {
+            var lambda = (LambdaExpression)expression;
+            MemberExpression memberExpression;
+            if (lambda.Body is UnaryExpression) {
+                var unaryExpressio = (UnaryExpression)lambda.Body;
+                memberExpression = (MemberExpression)unaryExpressio.Operand;
+            }
+            else
+                memberExpression = (MemberExpression)lambda.Body;
+
+            return memberExpression.Member;
+        }
+
+    }
+}

@@ -1,0 +1,168 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Aim.Security
+{
+    public static class EncryptionHelper
+    {
+        private static readonly byte[] FileSalt = new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+
+        public const string ENCRYPTED_EXT = ".encrypted";
+
+        private static SymmetricAlgorithm GetProvider(string saltText, string clearTextPassword)
+        {
+            byte[] saltBytes = Convert.FromBase64String(saltText);
+            byte[] saltBytes2 = saltBytes;
+
+            if (saltBytes.Length < 8)
+            {
+                saltBytes2 = new byte[8];
+                for (int saltIndex = 0; saltIndex < saltBytes.Length; saltIndex++)
+                    saltBytes2[saltIndex] = saltBytes[saltIndex];
+            }
+
+            Rfc2898DeriveBytes rdb = new Rfc2898DeriveBytes(clearTextPassword, saltBytes2, 1000);
+            byte[] key = rdb.GetBytes(16);
+            byte[] iv = rdb.GetBytes(16);
+
+            SymmetricAlgorithm provider = new RijndaelManaged { Key = key, IV = iv };
+            return provider;
+        }
+
+        public static string Encrypt(string clearText, string salt, string clearTextPassword)
+        {
+            SymmetricAlgorithm provider = GetProvider(salt, clearTextPassword);
+            byte[] clearBytes = Encoding.UTF8.GetBytes(clearText);
+            MemoryStream outStream = new MemoryStream();
+            CryptoStream decrypStream = new CryptoStream(outStream, provider.CreateEncryptor(), CryptoStreamMode.Write);
+            decrypStream.Write(clearBytes, 0, clearBytes.Length);
+            decrypStream.FlushFinalBlock();
+            byte[] encryptBytes = outStream.ToArray();
+            decrypStream.Close();
+            return Convert.ToBase64String(encryptBytes);
+        }
+
+        public static string Decrypt(string encryptedText, string salt, string clearTextPassword)
+        {
+            SymmetricAlgorithm provider = GetProvider(salt, clearTextPassword);
+            MemoryStream inStream = new MemoryStream(Convert.FromBase64String(encryptedText));
+            CryptoStream readStream = new CryptoStream(inStream, provider.CreateDecryptor(), CryptoStreamMode.Read);
+            MemoryStream tmpOut = new MemoryStream();
+            int outByte = 0;
+            try
+            {
+                while (true)
+                {
+                    outByte = readStream.ReadByte();
+                    if (outByte == -1) break;
+                    tmpOut.WriteByte((byte)outByte);
+                }
+            }
+            catch (CryptographicException)
+            {
+                return string.Empty;
+            }
+            readStream.Close();
+
+            return Encoding.UTF8.GetString(tmpOut.ToArray());
+        }
+
+        public static void EncryptFile(string inputFile, string encryptedFile, string clearTextPassword, byte[] salt = null)
+        {
+            salt = salt ?? FileSalt;
+            var rdb = new Rfc2898DeriveBytes(clearTextPassword, salt);
+            byte[] keyIv = rdb.GetBytes(16);
+
+            FileStream inFile = new FileStream(encryptedFile, FileMode.Create);
+            RijndaelManaged crypto = new RijndaelManaged();
+            crypto.Padding = PaddingMode.PKCS7;
+            CryptoStream csEncrypt = new CryptoStream(inFile, crypto.CreateEncryptor(keyIv, keyIv), CryptoStreamMode.Write);
+
+            FileStream fsIn = new FileStream(inputFile, FileMode.Open);
+
+            int inByte;
+            while ((inByte = fsIn.ReadByte()) != -1)
+                csEncrypt.WriteByte((byte)inByte);
+
+            fsIn.Close();
+            csEncrypt.Close();
+            inFile.Close();
+        }
+
+        public static void DecryptFile(string inputFile, string unencryptedFile, string clearTextPassword, byte[] salt = null)
+        {
+            salt = salt ?? FileSalt;
+            var rdb = new Rfc2898DeriveBytes(clearTextPassword, salt);
+            byte[] keyIv = rdb.GetBytes(16);
+
+            FileStream fsIn = new FileStream(inputFile, FileMode.Open);
+            RijndaelManaged crypto = new RijndaelManaged();
+            crypto.Padding = PaddingMode.PKCS7;
+            CryptoStream csDecrypt = new CryptoStream(fsIn, crypto.CreateDecryptor(keyIv, keyIv), CryptoStreamMode.Read);
+
+            FileStream fsOut = new FileStream(unencryptedFile, FileMode.Create);
+
+            int inByte;
+            while ((inByte = csDecrypt.ReadByte()) != -1)
+                fsOut.WriteByte((byte)inByte);
+
+            fsOut.Close();
+            csDecrypt.Close();
+            fsIn.Close();
+        }
+
+        public static void ProtectFileInPlace(string clearFile, string clearTextPassword, byte[] salt = null)
+        {
+            salt = salt ?? FileSalt;
+            string tempExtension = $"{Guid.Empty}{Path.GetExtension(clearFile)}";
+            string tempFileName = $"{tempExtension}";
+            var rdb = new Rfc2898DeriveBytes(clearTextPassword, salt);
+            byte[] keyIv = rdb.GetBytes(16);
+
+            FileStream fsEncrypted = new FileStream(tempFileName, FileMode.Create);
+            RijndaelManaged crypto = new RijndaelManaged();
+            crypto.Padding = PaddingMode.PKCS7;
+            CryptoStream csEncrypt = new CryptoStream(fsEncrypted, crypto.CreateEncryptor(keyIv, keyIv), CryptoStreamMode.Write);
+
+            FileStream fsIn = new FileStream(clearFile, FileMode.Open);
+
+            int inByte;
+            while ((inByte = fsIn.ReadByte()) != -1)
+                csEncrypt.WriteByte((byte)inByte);
+
+            fsIn.Close();
+            csEncrypt.Close();
+            fsEncrypted.Close();
+            File.Delete(clearFile);
+            File.Move(tempFileName, clearFile);
+        }
+
+        public static void UnProtectFileInPlace(string encryptedFile, string clearTextPassword, byte[] salt = null)
+        {
+            salt = salt ?? FileSalt;
+            string clearExtension = $"{Guid.Empty}{Path.GetExtension(encryptedFile)}";
+            string clearFileName = $"{clearExtension}";
+            var rdb = new Rfc2898DeriveBytes(clearTextPassword, salt);
+            byte[] keyIv = rdb.GetBytes(16);
+
+            FileStream fsIn = new FileStream(encryptedFile, FileMode.Open);
+            RijndaelManaged crypto = new RijndaelManaged();
+            crypto.Padding = PaddingMode.PKCS7;
+            CryptoStream csDecrypt = new CryptoStream(fsIn, crypto.CreateDecryptor(keyIv, keyIv), CryptoStreamMode.Read);
+
+            FileStream fsOut = new FileStream(clearFileName, FileMode.Create);
+
+            int inByte;
+            while ((inByte = csDecrypt.ReadByte()) != -1)
+                fsOut.WriteByte((byte)inByte);
+
+            fsOut.Close();
+            csDecrypt.Close();
+            fsIn.Close();
+            File.Delete(encryptedFile);
+            File.Move(clearFileName, encryptedFile);
+        }
+    }
+}

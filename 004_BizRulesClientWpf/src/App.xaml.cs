@@ -1,0 +1,6 @@
+using System.Windows;
+
+namespace BizRules.Client.Wpf {
+    public partial class App : Application {
+    }
+}
