@@ -388,7 +388,7 @@ namespace Aim.Scripting
             }
         }
 
-        public object ExecuteCommand(object target, string function, object[] args)
+        public object ExecuteCommand(object target, string function, params object[] args)
         {
             if (null == m_ScriptDef)
                 throw new InvalidOperationException(Res.Msgs.ErrScriptHandlerNotInitialized);

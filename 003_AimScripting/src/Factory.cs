@@ -77,11 +77,8 @@ namespace Aim.Scripting
 		/// </summary>
 		public ScriptEngine CreateEngine( string hostName, object host, out ScriptScope scope )
 		{
-			var setups = new Dictionary<string, object>();
-
-			// New division makes 7/2 give 3.5 in scripts instead of integer division.
-			setups["DivisionOptions"] = IronPython.PythonDivisionOptions.New;
-			var runtime = IronPython.Hosting.Python.CreateRuntime(setups);
+			// Python 3 always divides truly, so 7/2 gives 3.5 in scripts.
+			var runtime = IronPython.Hosting.Python.CreateRuntime();
 			var engine = IronPython.Hosting.Python.GetEngine(runtime);
 
 			scope = engine.CreateScope();

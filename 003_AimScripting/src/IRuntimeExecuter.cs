@@ -52,7 +52,7 @@ namespace Aim.Scripting
     /// <paramref name="target"/> is usually an object instance or <c>null</c> if a
     /// static method of a type should be called.
     /// </summary>
-    object ExecuteCommand(object target, string function, object[] args);
+    object ExecuteCommand(object target, string function, params object[] args);
 
     /// <summary>
     /// This event is fired when the initialization of the executer fails, usually because

@@ -1,6 +1,7 @@
 namespace BizRules
 {
     using Aim;
+    using System;
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.Threading;

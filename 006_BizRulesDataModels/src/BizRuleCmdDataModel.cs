@@ -1,7 +1,6 @@
 using System;
 using Aim;
 using Aim.Scripting;
-using BizRules.Core;
 
 namespace BizRules.DataModels {
     /// <summary>
@@ -15,9 +14,9 @@ namespace BizRules.DataModels {
         private string m_CommandName;
         private string m_Function;
         /// <summary>
-        /// New commands default to the client execution context unless set otherwise.
+        /// New commands default to the Any execution context unless set otherwise.
         /// </summary>
-        private ExecutionContext m_Context = ExecutionContext.Client;
+        private ExecutionContext m_Context = ExecutionContext.Any;
         private string m_BizRuleId;
         private DateTime? m_ActiveFrom;
         private DateTime? m_ActiveThru;

@@ -1,4 +1,5 @@
 using Aim;
+using System;
 using System.Collections;
 using System.Collections.Generic;
 

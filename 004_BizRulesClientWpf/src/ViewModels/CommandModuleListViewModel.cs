@@ -57,14 +57,14 @@ namespace BizRules.Client.Wpf.ViewModels
 			if (null != target)
             	targetType = target.GetType();
 			
-			ExecutionContext execCtx = ExecutionContext.ForSelectedDataModel;
+			ExecutionContext execCtx = ExecutionContext.Single;
 			
 			// A list of domain objects selects scripts by its element type and runs them in list
 			// context.
 			if (target is IEnumerable<DomainBase>)
 			{
 				targetType = TypeHelper.GetFirstGenericArgument(targetType);
-				execCtx = ExecutionContext.ForList;
+				execCtx = ExecutionContext.List;
 			}
             
             IEnumerable<IScriptDefinition> definitions = ScriptFactory.Current.GetActiveDefinitions(targetType);
