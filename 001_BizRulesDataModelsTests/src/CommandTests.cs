@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Aim.Scripting;
+using BizRules.Service;
 using System.Linq;
 
 namespace BizRules.DataModels.Tests
@@ -236,6 +237,40 @@ def cmdSendMail():
 			// Suzy has no email, so the script skips sending and returns False.
 			result = executer.ExecuteCommand(sale, CMD_NAME, DefaultExecuter.NoParams);
 			Assert.IsFalse(Convert.ToBoolean(result));
+		}
+
+		///
+		/// The script's mail reaches the current emailing provider
+		///
+		[TestMethod]
+		public void SendMailReachesTheEmailingProvider()
+		{
+			RecordingEmailingProvider mail = new RecordingEmailingProvider();
+			EmailingProvider.Current = mail;
+			try
+			{
+				SaleDataModel sale = RepositoryProvider.Current.GetRepository<SaleDataModel>().Create();
+				sale.CustomerId = RepositoryProvider.Current.GetRepository<CustomerDataModel>().GetAll().First(x => x.Name == "Bob").Id;
+				BizRuleDataModel module = BizRuleDataModel.FindByModuleName("Sale Commands");
+				ScriptFactory.Current.FindExecuter(module).ExecuteCommand(sale, "cmdSendMail");
+
+				Assert.AreEqual("account.rep@company.example|customer1@customer.example|Order", mail.Sent.Single());
+				Assert.AreEqual("Email sent from account.rep@company.example to Bob", sale.Notes);
+			}
+			finally
+			{
+				EmailingProvider.Current = null;
+			}
+		}
+
+		private class RecordingEmailingProvider : EmailingProvider
+		{
+			public readonly List<string> Sent = new List<string>();
+
+			public override void SendEmail(string sender, IEnumerable<string> recipients, string subject, string body)
+			{
+				Sent.Add(string.Join("|", sender, string.Join(",", recipients), subject));
+			}
 		}
 	}
 }
