@@ -9,7 +9,6 @@ namespace BizRules.Client.Wpf.ViewModels
     using BizRules.Client.Wpf.ViewModels.Domain;
     using Caliburn.Micro;
     using Aim;
-    using BizRules.Core;
     using BizRules.DataModels;
 
     /// <summary>
@@ -171,6 +170,7 @@ namespace BizRules.Client.Wpf.ViewModels
             try
             {
                 repoEmployee.Save(message.DataModel);
+                PublishStatus("Saved", message.DataModel);
             }
             catch (Exception ex)
             {
@@ -185,11 +185,20 @@ namespace BizRules.Client.Wpf.ViewModels
             try
             {
                 repoEmployee.Delete(message.DataModel);
+                PublishStatus("Deleted", message.DataModel);
             }
             catch (Exception ex)
             {
                 System.Windows.MessageBox.Show(ex.Message, "Deleting Error");
             }
+        }
+
+        /// <summary>
+        /// Tells the status bar what was done to which record, e.g. "Saved Sale 123".
+        /// </summary>
+        void PublishStatus(string done, object dataModel)
+        {
+            Events.PublishOnUIThread(new StatusMessage(string.Format("{0} {1} {2}", done, dataModel.GetType().GetDisplayName(), dataModel)));
         }
         #endregion
 

@@ -1,6 +1,5 @@
 using Aim;
 using BizRules.Client.Wpf.Messages;
-using BizRules.Core;
 using Caliburn.Micro;
 
 namespace BizRules.Client.Wpf.ViewModels.Domain

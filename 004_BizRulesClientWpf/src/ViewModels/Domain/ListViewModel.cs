@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Aim;
 using BizRules.Client.Wpf.Messages;
-using BizRules.Core;
 using Caliburn.Micro;
 
 namespace BizRules.Client.Wpf.ViewModels.Domain

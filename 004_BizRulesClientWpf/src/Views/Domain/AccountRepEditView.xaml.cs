@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using BizRules.Client.Wpf.Controls;
 using System.Windows;
 using BizRules.DataModels;
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
-using BizRules.Client.Wpf.Controls;
 using BizRules.DataModels;
 
 namespace BizRules.Client.Wpf.Views.Domain {
