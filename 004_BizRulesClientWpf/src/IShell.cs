@@ -2,8 +2,7 @@ using BizRules.Client.Wpf.ViewModels;
 
 namespace BizRules.Client.Wpf {
     /// <summary>
-    /// The shell exposes fixed areas; ShellView.xaml names only Toolbar and Status, so other areas
-    /// have no view host.
+    /// The shell exposes fixed areas, each hosted in ShellView.xaml by the control of its name.
     /// </summary>
     public interface IShell {
         ShellToolbarViewModel Toolbar { get; }

@@ -27,8 +27,8 @@ namespace BizRules.Client.Wpf.Views.Domain
         {
             PropertyDescriptor propertyDescriptor = (PropertyDescriptor)e.PropertyDescriptor;
             // Exact, case-sensitive match on the property name; renaming Sequence makes its column
-            // reappear.
-            if (propertyDescriptor.Name == "Sequence")
+            // reappear. Function has its own column, which offers the script's functions.
+            if (propertyDescriptor.Name == "Sequence" || propertyDescriptor.Name == "Function")
                 e.Cancel = true;
         }
     }
