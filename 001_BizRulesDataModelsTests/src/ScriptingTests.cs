@@ -34,6 +34,24 @@ namespace BizRules.DataModels.Tests
 			}
 		}
 
+		///
+		/// Hands out executers that let script errors reach the caller
+		///
+		private class StrictProvider : ScriptProvider
+		{
+			public override IRuntimeExecuter CreateRuntimeExecuter()
+			{
+				return new StrictHost();
+			}
+		}
+
+		private static Exception Thrown(Action action)
+		{
+			try { action(); }
+			catch (Exception ex) { return ex; }
+			return null;
+		}
+
 		[TestInitialize]
 		public void Setup()
 		{
@@ -166,13 +184,31 @@ def cmdFail():
 
 			StrictHost strict = new StrictHost();
 			strict.Initialize(m_Module);
-			Exception thrown = null;
-			try { strict.ExecuteCommand(null, "cmdFail"); }
-			catch (Exception ex) { thrown = ex; }
-			StringAssert.Contains(thrown?.Message, "boom");
+			StringAssert.Contains(Thrown(() => strict.ExecuteCommand(null, "cmdFail"))?.Message, "boom");
 
 			strict.DisposeAll();
 			Assert.ThrowsExactly<InvalidOperationException>(() => strict.ExecuteCommand(null, "cmdAny"));
+		}
+
+		///
+		/// A forwarded event handler that raises vetoes what raised the event only when its
+		/// executer does not catch errors, as a save is vetoed in the client
+		///
+		[TestMethod]
+		public void ForwardedHandlerErrorsReachTheRaiserWhenNotCaught()
+		{
+			Repository<BizRuleDataModel> moduleRepo = RepositoryProvider.Current.GetRepository<BizRuleDataModel>();
+			BizRuleDataModel veto = moduleRepo.Create();
+			veto.Name = "Veto";
+			veto.TypeKey = ScriptFactory.Current.CreateTypeKey(typeof(ForwardedEvents));
+			veto.Scripts = "def onInform(sender, e):\n\tif e.Info == 'PossiblyDisallowEdits':\n\t\traise Exception('read only')\n";
+			moduleRepo.Save(veto);
+			PocoDataModel poco = new PocoDataModel();
+			Assert.IsNull(Thrown(() => ForwardedEvents.Raise(poco, "PossiblyDisallowEdits")));
+
+			ScriptFactory.Current.Initialize(() => new StrictProvider(), null);
+			StringAssert.Contains(Thrown(() => ForwardedEvents.Raise(poco, "PossiblyDisallowEdits"))?.Message, "read only");
+			Assert.IsNull(Thrown(() => ForwardedEvents.Raise(poco, "Saved")));
 		}
 	}
 }
