@@ -82,6 +82,11 @@ def cmdCount(intCount):
 
 def cmdFail():
 	raise Exception('boom')
+
+def cmdDynamic():
+	p = host.dynamic(_target)
+	p.Price = 3
+	return '{0} {1}'.format(p.Price, p.GetSomeEventHandlerCount())
 ";
 			AddCommand("cmdAny()", ExecutionContext.Any);
 			AddCommand("cmdSingle()", ExecutionContext.Single);
@@ -188,6 +193,14 @@ def cmdFail():
 
 			strict.DisposeAll();
 			Assert.ThrowsExactly<InvalidOperationException>(() => strict.ExecuteCommand(null, "cmdAny"));
+		}
+
+		[TestMethod]
+		public void HostDynamicReachesTheTargetsMembers()
+		{
+			ProductDataModel product = RepositoryProvider.Current.GetRepository<ProductDataModel>().Create();
+			Assert.AreEqual("3 0", ScriptFactory.Current.FindExecuter(m_Module).ExecuteCommand(product, "cmdDynamic"));
+			Assert.AreEqual(3M, product.Price);
 		}
 
 		///
