@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -34,6 +35,33 @@ namespace BizRules.DataModels.Tests
 
 			fresh.Delete(fresh.Get(type.Id));
 			Assert.IsNull(FreshFileRepository().Get(type.Id));
+		}
+
+		[TestMethod]
+		public void FailedFileSaveLeavesItemsNotifying()
+		{
+			Directory.CreateDirectory("Data");
+			// A folder where the items file belongs makes the write fail.
+			string itemsFile = string.Format(@"Data\{0}.bin", typeof(AccountRepDataModel).FullName);
+			Directory.CreateDirectory(itemsFile);
+			try
+			{
+				Repository<AccountRepDataModel> repo = new BinaryFileRepositoryProvider().GetRepository<AccountRepDataModel>();
+				AccountRepDataModel rep = repo.Create();
+				Exception thrown = null;
+				try { repo.Save(rep); }
+				catch (Exception ex) { thrown = ex; }
+				Assert.IsNotNull(thrown);
+
+				bool notified = false;
+				rep.PropertyChanged += (s, e) => notified = true;
+				rep.Name = "Monty";
+				Assert.IsTrue(notified);
+			}
+			finally
+			{
+				Directory.Delete(itemsFile);
+			}
 		}
 
 		[TestMethod]

@@ -86,10 +86,16 @@ namespace BizRules
             {
                 ((ISupportInitialize)item).BeginInit();
             }
-            BinarySerializer.ToFile(Items, ItemsFileName);
-            foreach (var item in Items)
+            try
             {
-                ((ISupportInitialize)item).EndInit();
+                BinarySerializer.ToFile(Items, ItemsFileName);
+            }
+            finally
+            {
+                foreach (var item in Items)
+                {
+                    ((ISupportInitialize)item).EndInit();
+                }
             }
         }
 
