@@ -48,10 +48,7 @@ namespace BizRules.DataModels.Tests
 			{
 				Repository<AccountRepDataModel> repo = new BinaryFileRepositoryProvider().GetRepository<AccountRepDataModel>();
 				AccountRepDataModel rep = repo.Create();
-				Exception thrown = null;
-				try { repo.Save(rep); }
-				catch (Exception ex) { thrown = ex; }
-				Assert.IsNotNull(thrown);
+				Assert.Throws<Exception>(() => repo.Save(rep));
 
 				bool notified = false;
 				rep.PropertyChanged += (s, e) => notified = true;

@@ -45,13 +45,6 @@ namespace BizRules.DataModels.Tests
 			}
 		}
 
-		private static Exception Thrown(Action action)
-		{
-			try { action(); }
-			catch (Exception ex) { return ex; }
-			return null;
-		}
-
 		[TestInitialize]
 		public void Setup()
 		{
@@ -189,7 +182,7 @@ def cmdDynamic():
 
 			StrictHost strict = new StrictHost();
 			strict.Initialize(m_Module);
-			StringAssert.Contains(Thrown(() => strict.ExecuteCommand(null, "cmdFail"))?.Message, "boom");
+			StringAssert.Contains(Assert.Throws<Exception>(() => strict.ExecuteCommand(null, "cmdFail")).Message, "boom");
 
 			strict.DisposeAll();
 			Assert.ThrowsExactly<InvalidOperationException>(() => strict.ExecuteCommand(null, "cmdAny"));
@@ -217,11 +210,11 @@ def cmdDynamic():
 			veto.Scripts = "def onInform(sender, e):\n\tif e.Info == 'PossiblyDisallowEdits':\n\t\traise Exception('read only')\n";
 			moduleRepo.Save(veto);
 			PocoDataModel poco = new PocoDataModel();
-			Assert.IsNull(Thrown(() => ForwardedEvents.Raise(poco, "PossiblyDisallowEdits")));
+			ForwardedEvents.Raise(poco, "PossiblyDisallowEdits");
 
 			ScriptFactory.Current.Initialize(() => new StrictProvider(), null);
-			StringAssert.Contains(Thrown(() => ForwardedEvents.Raise(poco, "PossiblyDisallowEdits"))?.Message, "read only");
-			Assert.IsNull(Thrown(() => ForwardedEvents.Raise(poco, "Saved")));
+			StringAssert.Contains(Assert.Throws<Exception>(() => ForwardedEvents.Raise(poco, "PossiblyDisallowEdits")).Message, "read only");
+			ForwardedEvents.Raise(poco, "Saved");
 		}
 	}
 }
