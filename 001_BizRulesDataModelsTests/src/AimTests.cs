@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Security.Principal;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Aim;
@@ -43,6 +44,19 @@ namespace BizRules.DataModels.Tests
 			Assert.AreNotEqual("Harbor Marine", File.ReadAllText(clear + EncryptionHelper.ENCRYPTED_EXT));
 			EncryptionHelper.DecryptFile(clear + EncryptionHelper.ENCRYPTED_EXT, clear + ".back", "pass");
 			Assert.AreEqual("Harbor Marine", File.ReadAllText(clear + ".back"));
+
+			// In place: a file of an earlier run in the working folder is left alone, and a wrong
+			// password leaves nothing beside the file
+			File.WriteAllText(Guid.Empty + ".txt", "kept");
+			string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+			string sale = Path.Combine(folder, "sale.txt");
+			File.WriteAllText(sale, "Harbor Marine");
+			EncryptionHelper.ProtectFileInPlace(sale, "pass");
+			Assert.AreEqual("kept", File.ReadAllText(Guid.Empty + ".txt"));
+			Assert.Throws<CryptographicException>(() => EncryptionHelper.UnProtectFileInPlace(sale, "wrong"));
+			CollectionAssert.AreEqual(new[] { sale }, Directory.GetFiles(folder));
+			EncryptionHelper.UnProtectFileInPlace(sale, "pass");
+			Assert.AreEqual("Harbor Marine", File.ReadAllText(sale));
 		}
 
 		[TestMethod]
@@ -102,6 +116,18 @@ namespace BizRules.DataModels.Tests
 			CollectionAssert.AreEqual(new[] { null, "a", "b" }, names.Select(x => x.Key).ToArray());
 			names.Sort(new PropertyComparer<KeyName>(typeof(KeyName).GetProperty("Key"), ListSortDirection.Descending));
 			CollectionAssert.AreEqual(new[] { "b", "a", null }, names.Select(x => x.Key).ToArray());
+		}
+
+		[TestMethod]
+		public void UnsubscribeAllEmptiesTheCallersEvent()
+		{
+			EventHandler handler = (s, e) => { };
+			handler += (s, e) => { };
+			EventHandler<InfoEventArgs> inform = (s, e) => { };
+			EventHelper.UnsubscribeAll(ref handler);
+			EventHelper.UnsubscribeAll(ref inform);
+			Assert.IsNull(handler);
+			Assert.IsNull(inform);
 		}
 
 		[TestMethod]

@@ -39,23 +39,23 @@ namespace Aim
             if (null == a) return -1;
             if (null == b) return 1;
 
-            IEnumerator<T> aEnumerator = a.GetEnumerator();
-            IEnumerator<T> bEnumerator = b.GetEnumerator();
             bool aEnded = false, bEnded = false;
 
-            
-
-            while (!aEnded && !bEnded)
+            using (IEnumerator<T> aEnumerator = a.GetEnumerator())
+            using (IEnumerator<T> bEnumerator = b.GetEnumerator())
             {
-                aEnded = !aEnumerator.MoveNext();
-                bEnded = !bEnumerator.MoveNext();
-
-                if (!aEnded && !bEnded)
+                while (!aEnded && !bEnded)
                 {
-                    int c = comparer.Compare(aEnumerator.Current, bEnumerator.Current);
-                    if (c != 0)
+                    aEnded = !aEnumerator.MoveNext();
+                    bEnded = !bEnumerator.MoveNext();
+
+                    if (!aEnded && !bEnded)
                     {
-                        return c;
+                        int c = comparer.Compare(aEnumerator.Current, bEnumerator.Current);
+                        if (c != 0)
+                        {
+                            return c;
+                        }
                     }
                 }
             }

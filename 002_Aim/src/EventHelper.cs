@@ -38,7 +38,7 @@ namespace Aim
             }
         }
 
-        public static void UnsubscribeAll(this EventHandler handler)
+        public static void UnsubscribeAll(ref EventHandler handler)
         {
             if (null != handler)
             {
@@ -51,7 +51,7 @@ namespace Aim
             }
         }
 
-        public static void UnsubscribeAll<TEventArgs>(this EventHandler<TEventArgs> handler) 
+        public static void UnsubscribeAll<TEventArgs>(ref EventHandler<TEventArgs> handler)
             where TEventArgs : EventArgs
         {
             if (null != handler)

@@ -44,7 +44,7 @@ namespace Aim
             if (ok)
             {
                 bool valueChanged = object.Equals(field, value);
-                OnPropertyChanging(new PropertyChangingEventArgs(property));
+                if (!valueChanged) OnPropertyChanging(new PropertyChangingEventArgs(property));
                 field = value;
                 if (!valueChanged)
                 {

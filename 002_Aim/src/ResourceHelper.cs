@@ -27,7 +27,7 @@ namespace Aim
 
 
             using (Stream stLicense = asm.GetManifestResourceStream(fullResName))
-            using (StreamReader rd = new StreamReader(stLicense))
+            using (StreamReader rd = new StreamReader(stLicense ?? Stream.Null))
                 res = rd.ReadToEnd();
 
 

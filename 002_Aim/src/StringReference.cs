@@ -94,7 +94,7 @@ namespace Aim
     {
       if (s_DisableCache)
       {
-        return baseline;
+        return baseline ?? (emptyIfNull ? string.Empty : null);
       }
 
       if (null == baseline)

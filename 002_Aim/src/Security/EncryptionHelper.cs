@@ -75,20 +75,16 @@ namespace Aim.Security
             var rdb = new Rfc2898DeriveBytes(clearTextPassword, salt);
             byte[] keyIv = rdb.GetBytes(16);
 
-            FileStream inFile = new FileStream(encryptedFile, FileMode.Create);
             RijndaelManaged crypto = new RijndaelManaged();
             crypto.Padding = PaddingMode.PKCS7;
-            CryptoStream csEncrypt = new CryptoStream(inFile, crypto.CreateEncryptor(keyIv, keyIv), CryptoStreamMode.Write);
-
-            FileStream fsIn = new FileStream(inputFile, FileMode.Open);
-
-            int inByte;
-            while ((inByte = fsIn.ReadByte()) != -1)
-                csEncrypt.WriteByte((byte)inByte);
-
-            fsIn.Close();
-            csEncrypt.Close();
-            inFile.Close();
+            using (FileStream inFile = new FileStream(encryptedFile, FileMode.Create))
+            using (CryptoStream csEncrypt = new CryptoStream(inFile, crypto.CreateEncryptor(keyIv, keyIv), CryptoStreamMode.Write))
+            using (FileStream fsIn = new FileStream(inputFile, FileMode.Open))
+            {
+                int inByte;
+                while ((inByte = fsIn.ReadByte()) != -1)
+                    csEncrypt.WriteByte((byte)inByte);
+            }
         }
 
         public static void DecryptFile(string inputFile, string unencryptedFile, string clearTextPassword, byte[] salt = null)
@@ -97,44 +93,44 @@ namespace Aim.Security
             var rdb = new Rfc2898DeriveBytes(clearTextPassword, salt);
             byte[] keyIv = rdb.GetBytes(16);
 
-            FileStream fsIn = new FileStream(inputFile, FileMode.Open);
             RijndaelManaged crypto = new RijndaelManaged();
             crypto.Padding = PaddingMode.PKCS7;
-            CryptoStream csDecrypt = new CryptoStream(fsIn, crypto.CreateDecryptor(keyIv, keyIv), CryptoStreamMode.Read);
-
-            FileStream fsOut = new FileStream(unencryptedFile, FileMode.Create);
-
-            int inByte;
-            while ((inByte = csDecrypt.ReadByte()) != -1)
-                fsOut.WriteByte((byte)inByte);
-
-            fsOut.Close();
-            csDecrypt.Close();
-            fsIn.Close();
+            using (FileStream fsIn = new FileStream(inputFile, FileMode.Open))
+            using (CryptoStream csDecrypt = new CryptoStream(fsIn, crypto.CreateDecryptor(keyIv, keyIv), CryptoStreamMode.Read))
+            using (FileStream fsOut = new FileStream(unencryptedFile, FileMode.Create))
+            {
+                int inByte;
+                while ((inByte = csDecrypt.ReadByte()) != -1)
+                    fsOut.WriteByte((byte)inByte);
+            }
         }
 
         public static void ProtectFileInPlace(string clearFile, string clearTextPassword, byte[] salt = null)
         {
             salt = salt ?? FileSalt;
-            string tempExtension = $"{Guid.Empty}{Path.GetExtension(clearFile)}";
-            string tempFileName = $"{tempExtension}";
+            string tempExtension = $"{Guid.NewGuid()}{Path.GetExtension(clearFile)}";
+            string tempFileName = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(clearFile)), tempExtension);
             var rdb = new Rfc2898DeriveBytes(clearTextPassword, salt);
             byte[] keyIv = rdb.GetBytes(16);
 
-            FileStream fsEncrypted = new FileStream(tempFileName, FileMode.Create);
             RijndaelManaged crypto = new RijndaelManaged();
             crypto.Padding = PaddingMode.PKCS7;
-            CryptoStream csEncrypt = new CryptoStream(fsEncrypted, crypto.CreateEncryptor(keyIv, keyIv), CryptoStreamMode.Write);
-
-            FileStream fsIn = new FileStream(clearFile, FileMode.Open);
-
-            int inByte;
-            while ((inByte = fsIn.ReadByte()) != -1)
-                csEncrypt.WriteByte((byte)inByte);
-
-            fsIn.Close();
-            csEncrypt.Close();
-            fsEncrypted.Close();
+            try
+            {
+                using (FileStream fsEncrypted = new FileStream(tempFileName, FileMode.Create))
+                using (CryptoStream csEncrypt = new CryptoStream(fsEncrypted, crypto.CreateEncryptor(keyIv, keyIv), CryptoStreamMode.Write))
+                using (FileStream fsIn = new FileStream(clearFile, FileMode.Open))
+                {
+                    int inByte;
+                    while ((inByte = fsIn.ReadByte()) != -1)
+                        csEncrypt.WriteByte((byte)inByte);
+                }
+            }
+            catch
+            {
+                File.Delete(tempFileName);
+                throw;
+            }
             File.Delete(clearFile);
             File.Move(tempFileName, clearFile);
         }
@@ -142,25 +138,29 @@ namespace Aim.Security
         public static void UnProtectFileInPlace(string encryptedFile, string clearTextPassword, byte[] salt = null)
         {
             salt = salt ?? FileSalt;
-            string clearExtension = $"{Guid.Empty}{Path.GetExtension(encryptedFile)}";
-            string clearFileName = $"{clearExtension}";
+            string clearExtension = $"{Guid.NewGuid()}{Path.GetExtension(encryptedFile)}";
+            string clearFileName = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(encryptedFile)), clearExtension);
             var rdb = new Rfc2898DeriveBytes(clearTextPassword, salt);
             byte[] keyIv = rdb.GetBytes(16);
 
-            FileStream fsIn = new FileStream(encryptedFile, FileMode.Open);
             RijndaelManaged crypto = new RijndaelManaged();
             crypto.Padding = PaddingMode.PKCS7;
-            CryptoStream csDecrypt = new CryptoStream(fsIn, crypto.CreateDecryptor(keyIv, keyIv), CryptoStreamMode.Read);
-
-            FileStream fsOut = new FileStream(clearFileName, FileMode.Create);
-
-            int inByte;
-            while ((inByte = csDecrypt.ReadByte()) != -1)
-                fsOut.WriteByte((byte)inByte);
-
-            fsOut.Close();
-            csDecrypt.Close();
-            fsIn.Close();
+            try
+            {
+                using (FileStream fsIn = new FileStream(encryptedFile, FileMode.Open))
+                using (CryptoStream csDecrypt = new CryptoStream(fsIn, crypto.CreateDecryptor(keyIv, keyIv), CryptoStreamMode.Read))
+                using (FileStream fsOut = new FileStream(clearFileName, FileMode.Create))
+                {
+                    int inByte;
+                    while ((inByte = csDecrypt.ReadByte()) != -1)
+                        fsOut.WriteByte((byte)inByte);
+                }
+            }
+            catch
+            {
+                File.Delete(clearFileName);
+                throw;
+            }
             File.Delete(encryptedFile);
             File.Move(clearFileName, encryptedFile);
         }
