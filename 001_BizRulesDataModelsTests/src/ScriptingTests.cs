@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Aim.Scripting;
 
@@ -43,6 +45,32 @@ namespace BizRules.DataModels.Tests
 			{
 				return new StrictHost();
 			}
+		}
+
+		///
+		/// Runs a hook before it hands out the definitions
+		///
+		private class HookedProvider : ScriptProvider
+		{
+			public Action Hook;
+
+			public override IEnumerable<IScriptDefinition> GetAllDefinitions()
+			{
+				Hook();
+				return base.GetAllDefinitions();
+			}
+		}
+
+		///
+		/// Two marked overloads with one header
+		///
+		public class Overloads
+		{
+			[ScriptMethod("rounds")]
+			public void Round(int x) { }
+
+			[ScriptMethod("rounds")]
+			public void Round(double x) { }
 		}
 
 		[TestInitialize]
@@ -155,6 +183,7 @@ def cmdDynamic():
 
 			CollectionAssert.IsSubsetOf(new[] { "host.do_something_complicated", "host.user", "host.dynamic" },
 				ScriptMethodAttribute.GetMethodNames("host", typeof(RuleHost)).Select(x => x.Signature).ToList());
+			Assert.AreEqual(1, ScriptMethodAttribute.GetMethodSignatures("host", typeof(Overloads)).Length);
 		}
 
 		[TestMethod]
@@ -169,6 +198,33 @@ def cmdDynamic():
 			string key = ScriptFactory.Current.CreateTypeKey(typeof(Pinger));
 			Assert.AreEqual(typeof(Pinger), ScriptFactory.Current.GetRegisteredType(key));
 			Assert.AreEqual("Ping", ScriptFactory.Current.GetEvents(key).Single().Name);
+
+			// A whole assembly passes over its open generics
+			ScriptFactory.Current.RegisterTypes(typeof(RepositoryProvider).Assembly);
+			Assert.IsTrue(ScriptFactory.Current.IsRegistered(typeof(BinaryFileRepositoryProvider)));
+		}
+
+		[TestMethod]
+		public void ExecutersAreBuiltOnceTheDefinitionsCanBeRead()
+		{
+			HookedProvider provider = new HookedProvider { Hook = () => throw new IOException("offline") };
+			Assert.ThrowsExactly<IOException>(() => provider.FindExecuter(m_Module));
+			provider.Hook = () => { };
+			Assert.IsNotNull(provider.FindExecuter(m_Module));
+		}
+
+		[TestMethod]
+		public void FindingWaitsForAnotherThreadsInitialization()
+		{
+			System.Threading.ManualResetEventSlim entered = new System.Threading.ManualResetEventSlim(), release = new System.Threading.ManualResetEventSlim();
+			HookedProvider provider = new HookedProvider { Hook = () => { entered.Set(); release.Wait(); } };
+			Task first = Task.Run(() => provider.FindExecuter(m_Module));
+			entered.Wait();
+			Task<IRuntimeExecuter> second = Task.Run(() => provider.FindExecuter(m_Module));
+			Assert.IsFalse(second.Wait(300));
+			release.Set();
+			Assert.IsNotNull(second.Result);
+			first.Wait();
 		}
 
 		[TestMethod]

@@ -108,7 +108,7 @@ namespace Aim.Scripting
 			{
 				// The target is set after the script has run, so top-level statements cannot see
 				// it, only the invoked function.
-				scope.SetVariable( Current.TargetVariableName, target );
+				scope.SetVariable( TargetVariableName, target );
 				object theFunction = scope.GetVariable( funcName );
 				result = engine.Operations.Invoke( theFunction, args );
 			}

@@ -71,14 +71,14 @@ namespace Aim.Scripting
 				string temp2 = s.Trim('(');
 				string temp = temp2.Trim(')');
 
-				// Empty entries are dropped, so "()" gives no parameters, but "(a, )" still yields
-				// a whitespace token that is trimmed to empty before CreateParameter.
+				// Empty entries are dropped, so "()" gives no parameters, and "(a, )" gives only a:
+				// a whitespace token is empty once trimmed.
 				string[] split = temp.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
 				
 				for(int i=0;i<split.Length;i++)
 				{
-					string token = split[i];
-					this.m_Parameters.Add(ScriptFactory.Current.CreateParameter(token.Trim()));
+					string token = split[i].Trim();
+					if(token.Length > 0) this.m_Parameters.Add(ScriptFactory.Current.CreateParameter(token));
 				}
 			}
 		}

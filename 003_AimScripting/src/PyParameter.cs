@@ -66,16 +66,15 @@ namespace Aim.Scripting
 			{
 				ParameterType = typeof( long );
 				ParameterDisplayName = name.Substring( ScriptFactory.ParamLongPrefix.Length );
-				// Stored as the boxed int 0, not a long, because it bypasses the Value setter's
-				// conversion.
-				m_Value = 0;
+				// Stored as a long 0, as the Value setter's conversion would give.
+				m_Value = 0L;
 			}
 			else if( StringHelper.StartsWithLike( name, ScriptFactory.ParamNumPrefix ) )
 			{
 				ParameterType = typeof( Double );
 				ParameterDisplayName = name.Substring( ScriptFactory.ParamNumPrefix.Length );
-				// Also a boxed int 0 rather than a double, for the same reason.
-				m_Value = 0;
+				// Also a double 0, for the same reason.
+				m_Value = 0d;
 			}
 			else if( StringHelper.StartsWithLike( name, ScriptFactory.ParamBoolPrefix ) )
 			{

@@ -92,9 +92,9 @@ namespace Aim.Scripting
           // The name part is padded to 40 characters so return types line up in a column; void
           // methods get no " returns " suffix.
           string header = string.Format("{0}{1}{2}", nameWithPars.PadRight(40, ' '), ret.IsNil() ? string.Empty : " returns ", ret);
-          // Add throws on a duplicate key, so two marked overloads producing an equal description
-          // would fail here, unlike GetMethods which skips duplicates.
-          result.Add(new MethodDescription(header, ainfo.Description), mthd);
+          // Overloads can give an equal header; as in GetMethods only the first one found is kept.
+          MethodDescription mthdDesc = new MethodDescription(header, ainfo.Description);
+          if (!result.ContainsKey(mthdDesc)) result.Add(mthdDesc, mthd);
 
         }
       }

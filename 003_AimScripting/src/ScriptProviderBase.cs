@@ -31,35 +31,33 @@ namespace Aim.Scripting
     private void Initialize()
     {
       // Re-entrancy guard: AddNewExecuter or GetAllDefinitions may call back into GetExecuters or
-      // FindExecuter while initialization runs; those calls return early instead of recursing.
-      if(Interlocked.Read(ref m_Initializing) != 0L) return;
+      // FindExecuter while initialization runs; those calls on the initializing thread return
+      // early instead of recursing, other threads wait for the lock.
+      if(Interlocked.Read(ref m_Initializing) == Thread.CurrentThread.ManagedThreadId) return;
       // Runs the body only while no executer list exists, so initialization happens once until
       // DisposeExecuters clears the list.
       Lock.Lock(() => null == m_Executers, () => {
-        Interlocked.Exchange(ref m_Initializing, 1L);
-
-        IEnumerable<IScriptDefinition> allDefinitions = GetAllDefinitions();
-        // Materialized once so a lazily evaluated provider sequence is enumerated a single time.
-        List<IScriptDefinition> definitions = null == allDefinitions ? null : allDefinitions.ToList();
-        if(null != definitions)
+        Interlocked.Exchange(ref m_Initializing, Thread.CurrentThread.ManagedThreadId);
+        try
         {
-          m_Executers = new List<IRuntimeExecuter>();
-          try
+          IEnumerable<IScriptDefinition> allDefinitions = GetAllDefinitions();
+          // Materialized once so a lazily evaluated provider sequence is enumerated a single time.
+          List<IScriptDefinition> definitions = null == allDefinitions ? null : allDefinitions.ToList();
+          if(null != definitions)
           {
+            m_Executers = new List<IRuntimeExecuter>();
             foreach(var def in definitions)
             {
               AddNewExecuter(def);
             }
           }
-          finally
-          {
-            // The flag is reset even if an executer fails to initialize, otherwise every later
-            // call would skip initialization.
-            Interlocked.Exchange(ref m_Initializing, 0L);
-          }
         }
-        else // null == definitions
+        finally
+        {
+          // The flag is reset even if the definitions or an executer fail, otherwise every later
+          // call would skip initialization.
           Interlocked.Exchange(ref m_Initializing, 0L);
+        }
         // Called even when the provider returned null and no list was created.
         OnExecutersInitialized();
       });

@@ -60,12 +60,10 @@ namespace Aim.Scripting
       string typeKey = ScriptFactory.Current.CreateTypeKey(t);
       // Returns false for an already known key, so repeated registration leaves the first type in
       // place.
-      if(s_TypeDictionary.ContainsKey(typeKey)) return false;
+      if(!s_TypeDictionary.TryAdd(typeKey, t)) return false;
 
-      s_TypeDictionary[typeKey] = t;
-      // The key list is a plain List shared across callers and is not protected like the
-      // concurrent dictionaries.
-      s_TypeKeyList.Add(new KeyName(typeKey, t.GetDisplayName()));
+      // The key list is a plain List shared across callers, so it is locked on every use.
+      lock(s_TypeKeyList) s_TypeKeyList.Add(new KeyName(typeKey, t.GetDisplayName()));
       return true;
     }
 
@@ -89,15 +87,18 @@ namespace Aim.Scripting
         List<EventInfo> evInfos;
         s_EventDictionary.TryRemove(typeKey, out evInfos);
 
-        KeyName kw = s_TypeKeyList.FirstOrDefault(x => typeKey == x.Key);
-        if (!ReferenceEquals(null, kw)) s_TypeKeyList.Remove(kw);
+        lock(s_TypeKeyList)
+        {
+          KeyName kw = s_TypeKeyList.FirstOrDefault(x => typeKey == x.Key);
+          if (!ReferenceEquals(null, kw)) s_TypeKeyList.Remove(kw);
+        }
       }
       return result;
     }
 
     /// <summary>
     /// Iterates over the types in the passed assembly unsing <see cref="System.Reflection.Assembly.GetTypes"/>
-    /// and registers the exposed types automatically in the scripting layer. The provider that implements
+    /// and registers the exposed types automatically in the scripting layer, passing over open generics. The provider that implements
     /// <see cref="IScriptDefinitionProvider"/> iterates over the dlls containing the script definitions.
     /// </summary>
     internal static void RegisterTypes(Assembly asm, Func<Type, bool> func = null)
@@ -107,7 +108,7 @@ namespace Aim.Scripting
 
       foreach(Type t in asm.GetTypes())
       {
-        if(func == null || func(t))
+        if((func == null || func(t)) && !t.IsGenericTypeDefinition)
         {
           RegisterType(t);
         }
@@ -152,7 +153,8 @@ namespace Aim.Scripting
     /// </summary>
     internal static List<KeyName> GetRegisteredTypeKeyNames()
     {
-      var result = new List<KeyName>(s_TypeKeyList);
+      List<KeyName> result;
+      lock(s_TypeKeyList) result = new List<KeyName>(s_TypeKeyList);
       // Returns a sorted copy so callers cannot alter the shared list and its order stays as
       // registered.
       result.Sort((x, y) => x.DisplayName
@@ -177,7 +179,8 @@ namespace Aim.Scripting
     internal static List<EventInfo> GetEvents(string typeKey)
     {
       // Collect object and interface events
-      if(s_EventDictionary.ContainsKey(typeKey)) return s_EventDictionary[typeKey];
+      List<EventInfo> cached;
+      if(s_EventDictionary.TryGetValue(typeKey, out cached)) return cached;
 
       Type t = GetRegisteredType(typeKey);
       // Unregistered keys get an empty list that is not cached, so a later registration is still
