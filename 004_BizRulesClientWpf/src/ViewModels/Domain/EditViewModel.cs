@@ -96,11 +96,11 @@ namespace BizRules.Client.Wpf.ViewModels.Domain
 
 		/// <summary>
 		/// Any property change on the model may change its ToString text, so the display name is
-		/// re-announced.
+		/// read again; its setter announces it.
 		/// </summary>
 		private void DataModelPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
 		{
-			NotifyOfPropertyChange(() => DisplayName);
+			DisplayName = DataModel.ToString();
 		}
 
 		object IEditViewModel.DataModel
