@@ -83,8 +83,9 @@ namespace BizRules
         {
             // A field-like event is null until its first handler is added, so no handlers means
             // zero.
-            if (null == m_SomeEvent) return 0;
-            return m_SomeEvent.GetInvocationList().Length;
+            EventHandler handler = m_SomeEvent;
+            if (null == handler) return 0;
+            return handler.GetInvocationList().Length;
         }
 
         /// <summary>Determine if this object is equal to another by comparing the Id properties.</summary>

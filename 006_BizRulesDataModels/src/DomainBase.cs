@@ -94,8 +94,9 @@ namespace BizRules.DataModels
 		/// </summary>
 		public int GetSomeEventHandlerCount()
 		{
-			if (null == m_SomeEvent) return 0;
-			return m_SomeEvent.GetInvocationList().Length;
+			EventHandler handler = m_SomeEvent;
+			if (null == handler) return 0;
+			return handler.GetInvocationList().Length;
 		}
 
 		#endregion
