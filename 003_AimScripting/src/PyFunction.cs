@@ -67,8 +67,8 @@ namespace Aim.Scripting
 		{
 			m_Parameters = new List<PyParameter>();
 
-			// Only the first parenthesised list is read; empty entries are dropped, so "f(a,,b)"
-			// yields two parameters.
+			// Only the first parenthesised list is read; empty and blank entries are dropped, so
+			// "f(a,,b)" and "f(a, b, )" yield two parameters.
 			var match = Regex.Match( Declaration, ScriptFactory.PatParamList );
 			if( match.Length > 0 )
 			{
@@ -77,7 +77,8 @@ namespace Aim.Scripting
 
 				var parts = list.Split( new string[] { "," }, StringSplitOptions.RemoveEmptyEntries );
 				foreach( var p in parts )
-					m_Parameters.Add( ScriptFactory.Current.CreateParameter( p.Trim() ) );
+					if( p.Trim().Length > 0 )
+						m_Parameters.Add( ScriptFactory.Current.CreateParameter( p.Trim() ) );
 			}
 		}
 
