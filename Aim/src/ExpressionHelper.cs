@@ -11,8 +11,8 @@ namespace Aim {
             var lambda = (LambdaExpression)expression;
             MemberExpression memberExpression;
             if (lambda.Body is UnaryExpression) {
-                var unaryExpressio = (UnaryExpression)lambda.Body;
-                memberExpression = (MemberExpression)unaryExpressio.Operand;
+                var unaryExpression = (UnaryExpression)lambda.Body;
+                memberExpression = (MemberExpression)unaryExpression.Operand;
             }
             else
                 memberExpression = (MemberExpression)lambda.Body;

@@ -43,15 +43,15 @@ namespace Aim
             bool ok = OnChangingCore(property, ref value);
             if (ok)
             {
-                bool valueChanged = object.Equals(field, value);
-                if (!valueChanged) OnPropertyChanging(new PropertyChangingEventArgs(property));
+                bool sameValue = object.Equals(field, value);
+                if (!sameValue) OnPropertyChanging(new PropertyChangingEventArgs(property));
                 field = value;
-                if (!valueChanged)
+                if (!sameValue)
                 {
                     OnChangedCore(property, value);
                     RaisePropertyChanged(property);
                 }
-                return !valueChanged;
+                return !sameValue;
             }
             return false;
         }

@@ -14,16 +14,16 @@ namespace Aim.Security
         private static SymmetricAlgorithm GetProvider(string saltText, string clearTextPassword)
         {
             byte[] saltBytes = Convert.FromBase64String(saltText);
-            byte[] saltBytes2 = saltBytes;
+            byte[] paddedSalt = saltBytes;
 
             if (saltBytes.Length < 8)
             {
-                saltBytes2 = new byte[8];
+                paddedSalt = new byte[8];
                 for (int saltIndex = 0; saltIndex < saltBytes.Length; saltIndex++)
-                    saltBytes2[saltIndex] = saltBytes[saltIndex];
+                    paddedSalt[saltIndex] = saltBytes[saltIndex];
             }
 
-            Rfc2898DeriveBytes rdb = new Rfc2898DeriveBytes(clearTextPassword, saltBytes2, 1000);
+            Rfc2898DeriveBytes rdb = new Rfc2898DeriveBytes(clearTextPassword, paddedSalt, 1000);
             byte[] key = rdb.GetBytes(16);
             byte[] iv = rdb.GetBytes(16);
 
@@ -36,11 +36,11 @@ namespace Aim.Security
             SymmetricAlgorithm provider = GetProvider(salt, clearTextPassword);
             byte[] clearBytes = Encoding.UTF8.GetBytes(clearText);
             MemoryStream outStream = new MemoryStream();
-            CryptoStream decrypStream = new CryptoStream(outStream, provider.CreateEncryptor(), CryptoStreamMode.Write);
-            decrypStream.Write(clearBytes, 0, clearBytes.Length);
-            decrypStream.FlushFinalBlock();
+            CryptoStream encryptStream = new CryptoStream(outStream, provider.CreateEncryptor(), CryptoStreamMode.Write);
+            encryptStream.Write(clearBytes, 0, clearBytes.Length);
+            encryptStream.FlushFinalBlock();
             byte[] encryptBytes = outStream.ToArray();
-            decrypStream.Close();
+            encryptStream.Close();
             return Convert.ToBase64String(encryptBytes);
         }
 
@@ -77,8 +77,8 @@ namespace Aim.Security
 
             RijndaelManaged crypto = new RijndaelManaged();
             crypto.Padding = PaddingMode.PKCS7;
-            using (FileStream inFile = new FileStream(encryptedFile, FileMode.Create))
-            using (CryptoStream csEncrypt = new CryptoStream(inFile, crypto.CreateEncryptor(keyIv, keyIv), CryptoStreamMode.Write))
+            using (FileStream fsEncrypted = new FileStream(encryptedFile, FileMode.Create))
+            using (CryptoStream csEncrypt = new CryptoStream(fsEncrypted, crypto.CreateEncryptor(keyIv, keyIv), CryptoStreamMode.Write))
             using (FileStream fsIn = new FileStream(inputFile, FileMode.Open))
             {
                 int inByte;
@@ -108,8 +108,8 @@ namespace Aim.Security
         public static void ProtectFileInPlace(string clearFile, string clearTextPassword, byte[] salt = null)
         {
             salt = salt ?? FileSalt;
-            string tempExtension = $"{Guid.NewGuid()}{Path.GetExtension(clearFile)}";
-            string tempFileName = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(clearFile)), tempExtension);
+            string tempName = $"{Guid.NewGuid()}{Path.GetExtension(clearFile)}";
+            string tempFileName = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(clearFile)), tempName);
             var rdb = new Rfc2898DeriveBytes(clearTextPassword, salt);
             byte[] keyIv = rdb.GetBytes(16);
 
@@ -138,8 +138,8 @@ namespace Aim.Security
         public static void UnProtectFileInPlace(string encryptedFile, string clearTextPassword, byte[] salt = null)
         {
             salt = salt ?? FileSalt;
-            string clearExtension = $"{Guid.NewGuid()}{Path.GetExtension(encryptedFile)}";
-            string clearFileName = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(encryptedFile)), clearExtension);
+            string clearName = $"{Guid.NewGuid()}{Path.GetExtension(encryptedFile)}";
+            string clearFileName = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(encryptedFile)), clearName);
             var rdb = new Rfc2898DeriveBytes(clearTextPassword, salt);
             byte[] keyIv = rdb.GetBytes(16);
 

@@ -22,21 +22,21 @@ namespace Aim.Security
 
     public static string GenerateRandomPassword()
     {
-      var r = @"^[A-Za-z]*$";
+      var lettersOnly = @"^[A-Za-z]*$";
 
-      var hasLetters = @"A";
+      var password = @"A";
 
-      while (System.Text.RegularExpressions.Regex.IsMatch(hasLetters, r))
+      while (System.Text.RegularExpressions.Regex.IsMatch(password, lettersOnly))
       {
         var buffer = new byte[6];
 
         var cspProvider = new RNGCryptoServiceProvider();
         cspProvider.GetBytes(buffer);
 
-        hasLetters = Convert.ToBase64String(buffer);
+        password = Convert.ToBase64String(buffer);
       }
 
-      return hasLetters;
+      return password;
     }
 
     public static string EncryptString(string toEncrypt, string salt)
@@ -47,9 +47,9 @@ namespace Aim.Security
 
       var originalBytes = encMgr.GetBytes(toEncryptSalted);
 
-      var hmacSHA384Managed = new SHA384Managed();
+      var sha384 = new SHA384Managed();
 
-      return Convert.ToBase64String(hmacSHA384Managed.ComputeHash(originalBytes)); // encoded
+      return Convert.ToBase64String(sha384.ComputeHash(originalBytes)); // encoded
     }
 
     public static bool HashMatch(string dbHashedPassword, string dbSalt, string enteredPassword)
