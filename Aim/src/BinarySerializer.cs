@@ -18,13 +18,10 @@ namespace Aim
         {
             if (null == obj) return null;
 
-            byte[] res;
             using (MemoryStream ms = new MemoryStream()) {
                 new BinaryFormatter().Serialize(ms, obj);
-                res = ms.ToArray();
+                return ms.ToArray();
             }
-
-            return res;
         }
 
         /// <summary>

@@ -12,8 +12,7 @@ namespace Aim
         {
             if (null == member) return null;
             Type attType = typeof(T);
-            bool def = member.IsDefined(attType, inherit);
-            if (def)
+            if (member.IsDefined(attType, inherit))
                 return (T)member.GetCustomAttributes(attType, inherit)[0];
             else
                 return Attribute.GetCustomAttribute(member, attType, inherit) as T;
@@ -22,8 +21,7 @@ namespace Aim
         {
             if (null == member) return null;
             Type attType = typeof(T);
-            bool def = member.IsDefined(attType, inherit);
-            if (def)
+            if (member.IsDefined(attType, inherit))
                 return (T)member.GetCustomAttributes(attType, inherit)[0];
             else
                 return Attribute.GetCustomAttribute(member, attType, inherit) as T;

@@ -19,19 +19,15 @@ namespace Aim
         public static string GetResourceAsString(this Assembly asm, string resName, string folder = null)
         {
             if (null == asm || resName.IsNil()) return string.Empty;
-            string res = string.Empty;
-            
+
             if (folder.IsNotNil())
                 resName = folder + "." + resName;
             string fullResName = asm.GetName().Name + "." + resName;
 
 
-            using (Stream stLicense = asm.GetManifestResourceStream(fullResName))
-            using (StreamReader rd = new StreamReader(stLicense ?? Stream.Null))
-                res = rd.ReadToEnd();
-
-
-            return res;
+            using (Stream resStream = asm.GetManifestResourceStream(fullResName))
+            using (StreamReader rd = new StreamReader(resStream ?? Stream.Null))
+                return rd.ReadToEnd();
         }
 
         /// <summary>

@@ -107,7 +107,6 @@ namespace Aim
         return string.Empty;
       }
 
-      var localReference = baseline;
       string cached = null;
 
       try
@@ -172,7 +171,7 @@ namespace Aim
 
           if (null == cached)
           {
-            cached = localReference;
+            cached = baseline;
 
             if (null == values)
             {
@@ -188,7 +187,7 @@ namespace Aim
       }
       catch
       {
-        cached = localReference;
+        cached = baseline;
       }
 
       return cached;
