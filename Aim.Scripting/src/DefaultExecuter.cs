@@ -19,7 +19,7 @@ namespace Aim.Scripting
     public class DefaultExecuter : IRuntimeExecuter
     {
         private const string DYN = "DYN$";
-        private static readonly int s_EvPrefixLength = "on".Length;
+        private static readonly int s_EvPrefixLength = ScriptFactory.EventHandlerPrefix.Length;
         public static readonly object[] NoParams = new object[0];
 
         private readonly MethodInfo m_OnEventMethod;
@@ -88,7 +88,7 @@ namespace Aim.Scripting
             {
                 // This strips the "DYN$" prefix that ConnectEvents put on the delegate name, then
                 // adds "on" to get the script function name.
-                var handlerName = "on" + eventName.Substring(DYN.Length);
+                var handlerName = ScriptFactory.EventHandlerPrefix + eventName.Substring(DYN.Length);
 
                 // Names are matched with Like rather than exact equality. If several names match,
                 // only the first one in the list is run.
@@ -104,7 +104,7 @@ namespace Aim.Scripting
             var info = eargs as IInfoEventArgs;
             // This removes a trailing parameter list so the bare name is looked up in the scope.
             // For example, "onSaved(sender, e)" becomes "onSaved".
-            var funCache = Regex.Replace(function, @"\([ \ta-zA-Z0-9_,]*\)", String.Empty);
+            var funCache = Regex.Replace(function, ScriptFactory.PatParamList, String.Empty);
             // If the name has no function in the scope, the event is dropped without any success
             // or error notice.
             if (m_Scope.ContainsVariable(funCache))
@@ -393,7 +393,7 @@ namespace Aim.Scripting
             if (null == m_ScriptDef)
                 throw new InvalidOperationException(Res.Msgs.ErrScriptHandlerNotInitialized);
 
-            var funCache = Regex.Replace(function, @"\([ \ta-zA-Z0-9_,]*\)", String.Empty);
+            var funCache = Regex.Replace(function, ScriptFactory.PatParamList, String.Empty);
             object result = null;
             if (m_Scope.ContainsVariable(funCache))
             {

@@ -63,7 +63,7 @@ namespace Aim.Scripting
 			// Only the first parenthesised group of letters, digits, underscores, commas, spaces
 			// and tabs is read; a list with any other character (defaults, '=', '*') does not
 			// match and yields no parameters.
-			Match m = Regex.Match(Declaration, @"\([ \ta-zA-Z0-9_,]*\)");
+			Match m = Regex.Match(Declaration, ScriptFactory.PatParamList);
 			if(m.Length > 0)
 			{
 				string s = m.ToString();
@@ -122,7 +122,7 @@ namespace Aim.Scripting
 			{
 				// Removes every such parenthesised group, so "run(a, b)" gives "run"; a list with
 				// other characters is left in the name.
-				return Regex.Replace(Declaration, @"\([ \ta-zA-Z0-9_,]*\)", string.Empty);
+				return Regex.Replace(Declaration, ScriptFactory.PatParamList, string.Empty);
 			}
 		}
 

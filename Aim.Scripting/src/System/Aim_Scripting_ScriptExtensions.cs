@@ -22,14 +22,14 @@ namespace System {
 		/// </summary>
 		private static readonly string PAT_CMD_DECL =
 				string.Format(@"^def[ \t]*{0}[a-zA-Z0-9_]*\([ \ta-zA-Z0-9_,]*\)[ \t]*:[ \t]*$",
-						"cmd");
+						ScriptFactory.CommandHandlerPrefix);
 		/// <summary>
 		/// Event handlers must take exactly (sender, e); a function named "on..." with other
 		/// arguments is not picked up as a handler.
 		/// </summary>
 		private static readonly string PAT_EVT_DECL =
 				string.Format(@"^def[ \t]*{0}[a-zA-Z0-9_]*\([ \t]*sender[ \t]*,[ \t]*e[ \t]*\)[ \t]*:[ \t]*$",
-						"on");
+						ScriptFactory.EventHandlerPrefix);
 		private static readonly string PAT_EVT_ARGS =
 				@"\([ \t]*sender[ \t]*,[ \t]*e[ \t]*\)";
 
@@ -111,7 +111,7 @@ namespace System {
 				foreach (EventInfo evt in ScriptFactory.Current.GetEvents(sdef.GetTypeKey())) {
 					// Handler names are "on" plus the event name; for an event Saved that gives
 					// "onSaved".
-					results.Add("on" + evt.Name);
+					results.Add(ScriptFactory.EventHandlerPrefix + evt.Name);
 				}
 			}
 
@@ -133,7 +133,7 @@ namespace System {
 				foreach (PyFunction pyf in evtFuncs) {
 					// The declaration pattern already requires the "on" prefix, so this check only
 					// guards NameOnly.
-					if (pyf.NameOnly.StartsWith("on"))
+					if (pyf.NameOnly.StartsWith(ScriptFactory.EventHandlerPrefix))
 						results.Add(pyf.NameOnly);
 				}
 			}
