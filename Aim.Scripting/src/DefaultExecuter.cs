@@ -104,12 +104,12 @@ namespace Aim.Scripting
             var info = eargs as IInfoEventArgs;
             // This removes a trailing parameter list so the bare name is looked up in the scope.
             // For example, "onSaved(sender, e)" becomes "onSaved".
-            var funCache = Regex.Replace(function, ScriptFactory.PatParamList, String.Empty);
+            var funcName = Regex.Replace(function, ScriptFactory.PatParamList, String.Empty);
             // If the name has no function in the scope, the event is dropped without any success
             // or error notice.
-            if (m_Scope.ContainsVariable(funCache))
+            if (m_Scope.ContainsVariable(funcName))
             {
-                var fun = m_Scope.GetVariable(funCache);
+                var fun = m_Scope.GetVariable(funcName);
                 try
                 {
                     var result = m_Engine.Operations.Invoke(fun, sender, eargs);
@@ -393,14 +393,14 @@ namespace Aim.Scripting
             if (null == m_ScriptDef)
                 throw new InvalidOperationException(Res.Msgs.ErrScriptHandlerNotInitialized);
 
-            var funCache = Regex.Replace(function, ScriptFactory.PatParamList, String.Empty);
+            var funcName = Regex.Replace(function, ScriptFactory.PatParamList, String.Empty);
             object result = null;
-            if (m_Scope.ContainsVariable(funCache))
+            if (m_Scope.ContainsVariable(funcName))
             {
                 // The target is stored in the shared scope before the call, so the script reads it
                 // as a global, and it stays set after the call.
                 m_Scope.SetVariable(ScriptFactory.Current.TargetVariableName, target);
-                var fun = m_Scope.GetVariable(funCache);
+                var fun = m_Scope.GetVariable(funcName);
                 try
                 {
                     // Only args are passed to the function. The target reaches the script only
@@ -411,9 +411,7 @@ namespace Aim.Scripting
                 catch (Exception ex)
                 {
                     var message = string.Format("{0} ... {1}", ex.GetType().FullName, ex.Message);
-                    var evArgs = new ExceptionEventArgs() { Info = message, Error = ex };
-
-                    this.OnError(evArgs);
+                    this.OnError(new ExceptionEventArgs() { Info = message, Error = ex });
 
                     if (!CatchErrors())
                         throw;

@@ -68,12 +68,11 @@ namespace Aim.Scripting
 			{
 				string s = m.ToString();
 
-				string temp2 = s.Trim('(');
-				string temp = temp2.Trim(')');
+				string list = s.Trim('(').Trim(')');
 
 				// Empty entries are dropped, so "()" gives no parameters, and "(a, )" gives only a:
 				// a whitespace token is empty once trimmed.
-				string[] split = temp.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+				string[] split = list.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
 				
 				for(int i=0;i<split.Length;i++)
 				{

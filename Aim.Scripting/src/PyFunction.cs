@@ -60,7 +60,7 @@ namespace Aim.Scripting
 		{
 			var fh = FastHash.Start;
 			fh = fh.Hash( Declaration );
-			return (int)fh.Hash( Definition );
+			return fh.Hash( Definition );
 		}
 
 		private void BuildParameterList()

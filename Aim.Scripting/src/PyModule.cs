@@ -27,8 +27,7 @@ namespace Aim.Scripting
 			{
 				// The list is rebuilt on every Definition assignment using the context given at
 				// construction; with no definition it keeps its previous contents.
-				var commands = Definition.GetActiveCommandFunctions( m_Context );
-				m_Commands = commands.ToList();
+				m_Commands = Definition.GetActiveCommandFunctions( m_Context ).ToList();
 			}
 		}
 
@@ -50,7 +49,7 @@ namespace Aim.Scripting
 
 		public override int GetHashCode()
 		{
-			return (int)FastHash.Start
+			return FastHash.Start
 				.Hash( Definition )
 				;
 		}

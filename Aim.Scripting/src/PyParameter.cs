@@ -49,7 +49,7 @@ namespace Aim.Scripting
 			var fh = FastHash.Start;
 			fh = fh.Hash( ParameterName );
 			fh = fh.Hash( ParameterType );
-			return (int)fh.Hash( Value );
+			return fh.Hash( Value );
 		}
 
 		private void SetParameterType()

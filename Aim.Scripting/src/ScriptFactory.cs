@@ -44,8 +44,7 @@ namespace Aim.Scripting
 
 		public static void Init(string script, object target, string function)
 		{
-			var runtime = ScriptFactory.Current;
-			runtime.Execute(script, target, function, new object[0]);
+			Current.Execute(script, target, function, new object[0]);
 		}
 
 		public static ScriptFactory Current
@@ -151,12 +150,7 @@ namespace Aim.Scripting
 			{
 				// GetOrAdd may call the factory more than once under contention; only one result
 				// is stored.
-				var res = m_Providers.GetOrAdd( key, (k) =>
-				{
-					var provider = scriptProvider();
-					return provider;
-				} );
-				return res;
+				return m_Providers.GetOrAdd( key, (k) => scriptProvider() );
 			}
 			else
 				return null;

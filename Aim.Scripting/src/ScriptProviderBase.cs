@@ -83,9 +83,9 @@ namespace Aim.Scripting
 
       // Executers are matched to the object by the type key of its exact runtime type, not by base
       // types.
-      string tid = ScriptFactory.Current.CreateTypeKey(obj.GetType());
-      var result = from x in (IEnumerable<IRuntimeExecuter>) m_Executers
-                    where tid == x.GetScriptDefinition().GetTypeKey()
+      string typeKey = ScriptFactory.Current.CreateTypeKey(obj.GetType());
+      var result = from x in m_Executers
+                    where typeKey == x.GetScriptDefinition().GetTypeKey()
                       select x;
 
       return result.ToList();
@@ -233,18 +233,16 @@ namespace Aim.Scripting
           List<object> objs = exec.GetConnectedObjects().ToList();
           foreach (object obj in objs)
           {
-            object _obj = obj;
-            DisconnectAllEvents(_obj);
-            connectedObjects.Add(_obj);
+            DisconnectAllEvents(obj);
+            connectedObjects.Add(obj);
           }
         }
         DisposeExecuters();
         foreach(object obj in connectedObjects)
         {
-          object _obj = obj;
           // ConnectAllEvents triggers Initialize again, which recreates the executers from current
           // definitions before reconnecting.
-          ConnectAllEvents(_obj);
+          ConnectAllEvents(obj);
         }
       }
       else
@@ -279,11 +277,10 @@ namespace Aim.Scripting
             List<object> objects = new List<object>();
             foreach (object obj in objs)
             {
-              object _obj = obj;
               // Handlers are detached before the executer is disposed so no old script stays
               // attached to live objects.
-              exec.DisconnectEvents(_obj);
-              objects.Add(_obj);
+              exec.DisconnectEvents(obj);
+              objects.Add(obj);
             }
 
             // The replacement uses the provider's current instance of the executer's definition,
@@ -299,8 +296,7 @@ namespace Aim.Scripting
 
               foreach (object obj in objects)
               {
-                object _obj = obj;
-                execToUse.ConnectEvents(_obj);
+                execToUse.ConnectEvents(obj);
               }
             }
           }

@@ -89,8 +89,8 @@ namespace Aim.Scripting
 
         lock(s_TypeKeyList)
         {
-          KeyName kw = s_TypeKeyList.FirstOrDefault(x => typeKey == x.Key);
-          if (!ReferenceEquals(null, kw)) s_TypeKeyList.Remove(kw);
+          KeyName keyName = s_TypeKeyList.FirstOrDefault(x => typeKey == x.Key);
+          if (!ReferenceEquals(null, keyName)) s_TypeKeyList.Remove(keyName);
         }
       }
       return result;
@@ -200,8 +200,8 @@ namespace Aim.Scripting
         {
           // Interface events are added only when no event of the same name is already listed, so
           // class events take precedence.
-          EventInfo ev1 = eventCollection.FirstOrDefault(x => x.Name == ev.Name);
-          if(null == ev1) eventCollection.Add(ev);
+          EventInfo existing = eventCollection.FirstOrDefault(x => x.Name == ev.Name);
+          if(null == existing) eventCollection.Add(ev);
         }
       }
       // Cached under the key; concurrent first calls may each build a list, the last one stored

@@ -191,7 +191,7 @@ namespace System {
 						// whatever its prefix.
 						if (Regex.IsMatch(mval, PAT_EVT_ARGS))
 							continue;
-						yield return ScriptFactory.Current.CreateFunction(m.ToString());
+						yield return ScriptFactory.Current.CreateFunction(mval);
 					}
 				}
 			}
@@ -234,18 +234,18 @@ namespace System {
 
 				IEnumerable<ICommandDefinition> commands = sdef.GetCommands();
 				foreach (PyFunction decl in GetDefinedCommandFunctions(sdef)) {
-					ICommandDefinition candef =
+					ICommandDefinition cmdDef =
 							commands.FirstOrDefault(x => x.GetFunction() == decl.Declaration);
 
 					// A command is active here only when both the script and the command are
 					// active and its context is either the requested one or Any.
-					if ((candef != null && candef.IsActive()) &&
-							(candef.GetExecutionContext() == context ||
-									candef.GetExecutionContext() == ExecutionContext.Any)) {
+					if ((cmdDef != null && cmdDef.IsActive()) &&
+							(cmdDef.GetExecutionContext() == context ||
+									cmdDef.GetExecutionContext() == ExecutionContext.Any)) {
 						// The PyFunction objects come fresh from CreateFunction on each
 						// enumeration, so setting these fields does not carry over into later
 						// calls.
-						decl.CommandName = candef.GetCommandName();
+						decl.CommandName = cmdDef.GetCommandName();
 						decl.Definition = sdef;
 						yield return decl;
 					}
@@ -265,11 +265,11 @@ namespace System {
 				string scripts = sdef.GetScripts();
 				if (ObjectHelper.IsNotNil(scripts)) {
 					scripts = scripts.Replace("\r", "");
-					MatchCollection ckm =
+					MatchCollection mc =
 							Regex.Matches(scripts, PAT_CMD_DECL,
 									RegexOptions.Multiline);
 
-					foreach (Match m in ckm) {
+					foreach (Match m in mc) {
 						yield return ScriptFactory.Current.CreateFunction(m.ToString());
 					}
 				}
