@@ -104,7 +104,7 @@ namespace BizRules
             var sid = id.ToStringSafe();
 
             // Null or nil ids return default(T) without touching the store.
-            if (!sid.IsNotNil()) return default(T);
+            if (sid.IsNil()) return default(T);
 
             // Unsaved created items are checked first so a fresh instance is found before it
             // reaches the file.

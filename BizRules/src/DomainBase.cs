@@ -103,7 +103,7 @@ namespace BizRules
         {
             // The hash follows Id, so changing Id while the object sits in a hashed collection
             // leaves it filed under its old hash.
-            return (int)FastHash.Start.Hash(Id);
+            return FastHash.Start.Hash(Id);
         }
 
         /// <summary>Gets or sets the Id property of the instance.</summary>

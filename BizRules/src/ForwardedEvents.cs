@@ -36,8 +36,7 @@ namespace BizRules
         {
             // Each call builds a fresh instance with no handlers attached, so only script
             // listeners can see this event.
-            var g = new ForwardedEvents();
-            g.RaiseInform(item, info);
+            new ForwardedEvents().RaiseInform(item, info);
         }
     }
 }

@@ -39,7 +39,7 @@ namespace BizRules
         {
             var sid = id.ToStringSafe();
 
-            if (!sid.IsNotNil()) return default(T);
+            if (sid.IsNil()) return default(T);
 
             var exist = CreatedItems.FirstOrDefault(x=>x.Id == sid);
             if (null == exist)

@@ -54,7 +54,7 @@ namespace BizRules
         /// One cache per provider instance, so replacing Current also discards every repository
         /// created before.
         /// </summary>
-        private ConcurrentDictionary<Type, IRepository> s_Repos = new ConcurrentDictionary<Type, IRepository>();
+        private ConcurrentDictionary<Type, IRepository> m_Repos = new ConcurrentDictionary<Type, IRepository>();
 
         /// <summary>Get a repository for a certain type.</summary>
         /// <param name="t">The type to create.</param>
@@ -63,7 +63,7 @@ namespace BizRules
         {
             // GetOrAdd can run the factory more than once under a race, but only one result is
             // stored and returned to all callers.
-            return s_Repos.GetOrAdd(t,
+            return m_Repos.GetOrAdd(t,
                 (Type type)=>
                 {
                     return CreateRepository(type);
