@@ -18,12 +18,12 @@ namespace BizRules.DataModels {
 
         #region properties...
         public string Name {
-            get { return Get( m_Name, (string) null ); }
+            get { return Get( m_Name, null ); }
             set { Set( ref m_Name, value, "Name" ); }
         }
 
         public string Email {
-            get { return Get(m_Email, (string) null); }
+            get { return Get(m_Email, null); }
             set { Set( ref m_Email, value, "Email" ); }
         }
         #endregion

@@ -32,7 +32,7 @@ namespace BizRules.DataModels {
         #region properties...
         public string CommandName {
             get {
-                return Get( m_CommandName, (string) null );
+                return Get( m_CommandName, null );
             }
             set {
                 Set( ref m_CommandName, value, "CommandName" );
@@ -41,7 +41,7 @@ namespace BizRules.DataModels {
 
         public string Function {
             get {
-                return Get( m_Function, (string) null );
+                return Get( m_Function, null );
             }
             set {
                 Set( ref m_Function, value, "Function" );
@@ -50,7 +50,7 @@ namespace BizRules.DataModels {
 
         public ExecutionContext Context {
             get {
-                return Get( m_Context, (string) null );
+                return Get( m_Context, null );
             }
             set {
                 Set( ref m_Context, value, "Context" );
@@ -59,7 +59,7 @@ namespace BizRules.DataModels {
 
         public string BizRuleId {
             get {
-                return Get( m_BizRuleId, (string) null );
+                return Get( m_BizRuleId, null );
             }
             set {
                 Set( ref m_BizRuleId, value, "BizRuleId" );
@@ -78,7 +78,7 @@ namespace BizRules.DataModels {
 
         public DateTime? ActiveFrom {
             get {
-                return Get( m_ActiveFrom, (string) null );
+                return Get( m_ActiveFrom, null );
             }
             set {
                 Set( ref m_ActiveFrom, value, "ActiveFrom" );
@@ -87,7 +87,7 @@ namespace BizRules.DataModels {
 
         public DateTime? ActiveThru {
             get {
-                return Get( m_ActiveThru, (string) null );
+                return Get( m_ActiveThru, null );
             }
             set {
                 Set( ref m_ActiveThru, value, "ActiveThru" );
@@ -119,7 +119,7 @@ namespace BizRules.DataModels {
 
         public int Sequence {
             get {
-                return Get( m_Sequence, (string) null );
+                return Get( m_Sequence, null );
             }
             set {
                 Set( ref m_Sequence, value, "Sequence" );

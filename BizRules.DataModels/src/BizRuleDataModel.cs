@@ -53,7 +53,7 @@ namespace BizRules.DataModels {
         #region properties...
         public string Name {
             get {
-                return Get( m_Name, (string) null );
+                return Get( m_Name, null );
             }
             set {
                 Set( ref m_Name, value, "Name" );
@@ -62,7 +62,7 @@ namespace BizRules.DataModels {
 
         public string Scripts {
             get {
-                return Get( m_Scripts, (string) null );
+                return Get( m_Scripts, null );
             }
             set {
                 Set( ref m_Scripts, value, "Scripts" );
@@ -71,7 +71,7 @@ namespace BizRules.DataModels {
 
         public string Description {
             get {
-                return Get( m_Description, (string) null );
+                return Get( m_Description, null );
             }
             set {
                 Set( ref m_Description, value, "Description" );
@@ -80,7 +80,7 @@ namespace BizRules.DataModels {
 
         public DateTime? ActiveFrom {
             get {
-                return Get( m_ActiveFrom, (string) null );
+                return Get( m_ActiveFrom, null );
             }
             set {
                 Set( ref m_ActiveFrom, value, "ActiveFrom" );
@@ -89,7 +89,7 @@ namespace BizRules.DataModels {
 
         public DateTime? ActiveThru {
             get {
-                return Get( m_ActiveThru, (string) null );
+                return Get( m_ActiveThru, null );
             }
             set {
                 Set( ref m_ActiveThru, value, "ActiveThru" );
@@ -117,7 +117,7 @@ namespace BizRules.DataModels {
 
         public bool CatchErrors {
             get {
-                return Get( m_CatchErrors, (string) null );
+                return Get( m_CatchErrors, null );
             }
             set {
                 Set( ref m_CatchErrors, value, "CatchErrors" );
@@ -126,7 +126,7 @@ namespace BizRules.DataModels {
 
         public int RunSequence {
             get {
-                return Get( m_RunSequence, (string) null );
+                return Get( m_RunSequence, null );
             }
             set {
                 Set( ref m_RunSequence, value, "RunSequence" );
@@ -135,7 +135,7 @@ namespace BizRules.DataModels {
 
         public string TypeKey {
             get {
-                return Get( m_TypeKey, (string) null );
+                return Get( m_TypeKey, null );
             }
             set {
                 Set( ref m_TypeKey, value, "TypeKey" );
@@ -144,7 +144,7 @@ namespace BizRules.DataModels {
         
         public ICollection<BizRuleCmdDataModel> Commands {
             get {
-                return Get( m_Commands, (string) null );
+                return Get( m_Commands, null );
             }
             set {
                 Set( ref m_Commands, value, "Commands" );

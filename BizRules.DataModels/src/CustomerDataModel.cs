@@ -19,17 +19,17 @@ namespace BizRules.DataModels {
 
         #region properties...
         public string Name {
-            get { return Get(m_Name, (string) null); }
+            get { return Get(m_Name, null); }
             set { Set( ref m_Name, value, "Name" ); }
         }
 
         public string Email {
-            get { return Get(m_Email, (string) null); }
+            get { return Get(m_Email, null); }
             set { Set( ref m_Email, value, "Email" ); }
         }
 
         public string AccountRepId {
-            get { return Get(m_AccountRepId, (string) null); }
+            get { return Get(m_AccountRepId, null); }
             set { Set( ref m_AccountRepId, value, "AccountRepId" ); }
         }
 
@@ -44,7 +44,7 @@ namespace BizRules.DataModels {
         /// A percentage from 0 to 100, not a fraction: 10 means ten percent off.
         /// </summary>
         public decimal StandardDiscountPct {
-            get { return Get(m_StandardDiscountPct, (string) null); }
+            get { return Get(m_StandardDiscountPct, null); }
             set { Set( ref m_StandardDiscountPct, value, "StandardDiscountPct" ); }
         }
         #endregion

@@ -151,7 +151,7 @@ namespace BizRules.DataModels
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return (int)FastHash.Start.Hash(Id);
+			return FastHash.Start.Hash(Id);
 		}
 
 		#endregion

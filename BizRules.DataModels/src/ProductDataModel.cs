@@ -22,12 +22,12 @@ namespace BizRules.DataModels {
 
         #region properties...
         public string Name {
-            get { return Get(m_Name, (string) null); }
+            get { return Get(m_Name, null); }
             set { Set( ref m_Name, value, "Name" ); }
         }
 
         public string Description {
-            get { return Get(m_Description, (string) null); }
+            get { return Get(m_Description, null); }
             set { Set( ref m_Description, value, "Description" ); }
         }
 
@@ -35,12 +35,12 @@ namespace BizRules.DataModels {
         /// The list price, copied into a line item only when that item's own price is still zero.
         /// </summary>
         public decimal Price {
-            get { return Get(m_Price, (string) null); }
+            get { return Get(m_Price, null); }
             set { Set( ref m_Price, value, "Price" ); }
         }
 
         public string ProductTypeId {
-            get { return Get(m_ProductTypeId, (string) null); }
+            get { return Get(m_ProductTypeId, null); }
             set { Set( ref m_ProductTypeId, value, "ProductTypeId" ); }
         }
 
@@ -52,7 +52,7 @@ namespace BizRules.DataModels {
         }
         
         public bool MustBeSerialized {
-            get { return Get(m_MustBeSerialized, (string) null); }
+            get { return Get(m_MustBeSerialized, null); }
             set { Set( ref m_MustBeSerialized, value, "MustBeSerialized" ); }
         }
         #endregion

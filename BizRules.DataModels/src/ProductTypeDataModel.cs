@@ -16,7 +16,7 @@ namespace BizRules.DataModels {
 
         #region properties...
         public string Name {
-            get { return Get(m_Name, (string) null); }
+            get { return Get(m_Name, null); }
             set { Set( ref m_Name, value, "Name" ); }
         }
         #endregion

@@ -100,7 +100,7 @@ namespace BizRules.DataModels
 
 		public override T Create()
 		{
-			T item = (T)CreateInstanceClean();
+			T item = CreateInstanceClean();
 			item.Id = Interlocked.Decrement(ref m_NextId).ToString();
 
 			item.RaiseInform(RepositoryOperation.Created);
@@ -114,10 +114,10 @@ namespace BizRules.DataModels
 		/// </summary>
 		public override T Get(object id)
 		{
-			var id_s = id.ToStringSafe();
-			if (id_s.IsNotNil())
+			var sid = id.ToStringSafe();
+			if (sid.IsNotNil())
 			{
-				var item = Items.FirstOrDefault(x => x.Id == id_s);
+				var item = Items.FirstOrDefault(x => x.Id == sid);
 				if (null != item) item.RaiseInform(RepositoryOperation.Retrieved);
 				return item;
 			}

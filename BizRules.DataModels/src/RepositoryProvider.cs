@@ -38,8 +38,7 @@ namespace BizRules.DataModels
 		public Repository<T> GetRepository<T>() where T : DomainBase
 		{
 			// Returns null when the provider's repository for T is not a Repository<T>.
-			var repo = GetRepository(typeof(T)) as Repository<T>;
-			return repo;
+			return GetRepository(typeof(T)) as Repository<T>;
 		}
 
 		public abstract IRepository GetRepository(Type t);
@@ -55,7 +54,7 @@ namespace BizRules.DataModels
 		/// One repository per type for the life of this provider; GetOrAdd may run the factory more
 		/// than once under contention but stores just one result.
 		/// </summary>
-		ConcurrentDictionary<Type, IRepository> s_Repos = new ConcurrentDictionary<Type, IRepository>();
+		ConcurrentDictionary<Type, IRepository> m_Repos = new ConcurrentDictionary<Type, IRepository>();
 
 		#endregion
 
@@ -64,7 +63,7 @@ namespace BizRules.DataModels
 		public override IRepository GetRepository(Type t)
 		{
 			//Maintain a singleton repository per type of object
-			return s_Repos.GetOrAdd(t, (type) =>
+			return m_Repos.GetOrAdd(t, (type) =>
 			{
 				var typeOfRepo = typeof(ListRepository<>).MakeGenericType(t);
 				return (Activator.CreateInstance(typeOfRepo, true) as IRepository);

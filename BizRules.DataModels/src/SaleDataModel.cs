@@ -26,17 +26,17 @@ namespace BizRules.DataModels {
 
         #region properties...
         public string SaleNumber {
-            get { return Get(m_SaleNumber, (string) null); }
+            get { return Get(m_SaleNumber, null); }
             set { Set( ref m_SaleNumber, value, "SaleNumber" ); }
         }
 
         public DateTime DateOfSale {
-            get { return Get(m_DateOfSale, (string) null); }
+            get { return Get(m_DateOfSale, null); }
             set { Set( ref m_DateOfSale, value, "DateOfSale" ); }
         }
         
         public string CustomerId {
-            get { return Get(m_CustomerId, (string) null); }
+            get { return Get(m_CustomerId, null); }
             set { Set( ref m_CustomerId, value, "CustomerId" ); }
         }
 
@@ -48,17 +48,17 @@ namespace BizRules.DataModels {
         }
 
         public string PromoCode {
-            get { return Get(m_PromoCode, (string) null); }
+            get { return Get(m_PromoCode, null); }
             set { Set( ref m_PromoCode, value, "PromoCode" ); }
         }
         
         public string Notes {
-            get { return Get(m_Notes, (string) null); }
+            get { return Get(m_Notes, null); }
             set { Set( ref m_Notes, value, "Notes" ); }
         }
 
         public ICollection<SaleProductDataModel> LineItems {
-            get { return Get(m_LineItems, (string) null); }
+            get { return Get(m_LineItems, null); }
             set { Set( ref m_LineItems, value, "LineItems" ); }
         }
 

@@ -57,7 +57,7 @@ namespace BizRules.DataModels {
         #region properties...
         public string SaleId {
             get {
-                return Get( m_SaleId, (string) null );
+                return Get( m_SaleId, null );
             }
             set {
                 Set( ref m_SaleId, value, "SaleId" );
@@ -72,7 +72,7 @@ namespace BizRules.DataModels {
 
         public string ProductId {
             get {
-                return Get( m_ProductId, (string) null );
+                return Get( m_ProductId, null );
             }
             set {
                 Set( ref m_ProductId, value, "ProductId" );
@@ -87,7 +87,7 @@ namespace BizRules.DataModels {
 
         public decimal Price {
             get {
-                return Get( m_Price, (string) null );
+                return Get( m_Price, null );
             }
             set {
                 Set( ref m_Price, value, "Price" );
@@ -96,7 +96,7 @@ namespace BizRules.DataModels {
 
         public decimal DiscountPct {
             get {
-                return Get( m_DiscountPct, (string) null );
+                return Get( m_DiscountPct, null );
             }
             set {
                 Set( ref m_DiscountPct, value, "DiscountPct" );
@@ -105,7 +105,7 @@ namespace BizRules.DataModels {
         
         public decimal Quantity {
             get {
-                return Get( m_Quantity, (string) null );
+                return Get( m_Quantity, null );
             }
             set {
                 Set( ref m_Quantity, value, "Quantity" );
@@ -114,7 +114,7 @@ namespace BizRules.DataModels {
 
         public string SerialNumber {
             get {
-                return Get( m_SerialNumber, (string) null );
+                return Get( m_SerialNumber, null );
             }
             set {
                 Set( ref m_SerialNumber, value, "SerialNumber" );
@@ -123,7 +123,7 @@ namespace BizRules.DataModels {
 
         public string Description {
             get {
-                return Get( m_Description, (string) null );
+                return Get( m_Description, null );
             }
             set {
                 Set( ref m_Description, value, "Description" );
@@ -132,7 +132,7 @@ namespace BizRules.DataModels {
 
         public Int32 Sequence {
             get {
-                return Get( m_Sequence, (string) null );
+                return Get( m_Sequence, null );
             }
             set {
                 Set( ref m_Sequence, value, "Sequence" );

@@ -52,7 +52,7 @@ namespace BizRules.DataModels {
         #region properties...
         public string Name {
             get {
-                return Get( m_Name, (string) null );
+                return Get( m_Name, null );
             }
             set {
                 Set( ref m_Name, value, "Name" );
@@ -61,7 +61,7 @@ namespace BizRules.DataModels {
 
         public string Notes {
             get {
-                return Get( m_Notes, (string) null );
+                return Get( m_Notes, null );
             }
             set {
                 Set( ref m_Notes, value, "Notes" );
@@ -70,7 +70,7 @@ namespace BizRules.DataModels {
         
         public ICollection<SystemLogEntryDataModel> LogEntries {
             get {
-                return Get( m_LogEntries, (string) null );
+                return Get( m_LogEntries, null );
             }
             set {
                 Set( ref m_LogEntries, value, "LogEntries" );

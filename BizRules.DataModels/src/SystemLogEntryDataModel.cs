@@ -27,7 +27,7 @@ namespace BizRules.DataModels {
         #region properties...
         public string SystemLogId {
             get {
-                return Get( m_SystemLogId, (string) null );
+                return Get( m_SystemLogId, null );
             }
             set {
                 Set( ref m_SystemLogId, value, "SystemLogId" );
@@ -45,7 +45,7 @@ namespace BizRules.DataModels {
 
         public string LogText {
             get {
-                return Get( m_LogText, (string) null );
+                return Get( m_LogText, null );
             }
             set {
                 Set( ref m_LogText, value, "LogText" );
@@ -54,7 +54,7 @@ namespace BizRules.DataModels {
 
         public DateTime LogDate {
             get {
-                return Get( m_LogDate, (string) null );
+                return Get( m_LogDate, null );
             }
             set {
                 Set( ref m_LogDate, value, "LogDate" );
@@ -66,7 +66,7 @@ namespace BizRules.DataModels {
         /// </summary>
         public Int32 Sequence {
             get {
-                return Get( m_Sequence, (string) null );
+                return Get( m_Sequence, null );
             }
             set {
                 Set( ref m_Sequence, value, "Sequence" );
