@@ -57,11 +57,11 @@ namespace BizRules.Client.Wpf.ViewModels
         /// </summary>
         void ActivateListVM(Type t)
         {
-            var vmt = typeof(ViewModels.Domain.ListViewModel<>).MakeGenericType(t);
-            IScreen item = Documents.Items.FirstOrDefault(x => x.GetType() == vmt);
+            var listType = typeof(ViewModels.Domain.ListViewModel<>).MakeGenericType(t);
+            IScreen item = Documents.Items.FirstOrDefault(x => x.GetType() == listType);
             if (null == item)
             {
-                item = Activator.CreateInstance(vmt, Events) as IScreen;
+                item = Activator.CreateInstance(listType, Events) as IScreen;
                 Documents.Items.Add(item);
             }
             Documents.ActivateItem(item);
@@ -77,12 +77,12 @@ namespace BizRules.Client.Wpf.ViewModels
             IScreen result = null;
             Type type = typeof(ViewModels.Domain.IEditViewModel);
             var allViewModels = type.Assembly.GetTypes().Where(t => typeof(ViewModels.Domain.IEditViewModel).IsAssignableFrom(t) && !t.IsAbstract);
-            foreach (var VmType in allViewModels)
+            foreach (var vmType in allViewModels)
             {
-                var dType = TypeHelper.GetFirstGenericArgument(VmType);
-                if (dType == dataModel.GetType())
+                var dataModelType = TypeHelper.GetFirstGenericArgument(vmType);
+                if (dataModelType == dataModel.GetType())
                 {
-                    result = Activator.CreateInstance(VmType, dataModel, Events) as IScreen;
+                    result = Activator.CreateInstance(vmType, dataModel, Events) as IScreen;
                     break;
                 }
             }
@@ -153,8 +153,8 @@ namespace BizRules.Client.Wpf.ViewModels
                 {
                     // Existing records are reloaded by Id before editing, so they must derive from
                     // DomainBase.
-                    var repoEmployee = RepositoryProvider.Current.GetRepository(dataModel.GetType());
-                    dataModel = repoEmployee.Get(((DomainBase)dataModel).Id);
+                    var repository = RepositoryProvider.Current.GetRepository(dataModel.GetType());
+                    dataModel = repository.Get(((DomainBase)dataModel).Id);
                 }
                 vm = CreateEditVM(dataModel);
             }
@@ -166,10 +166,10 @@ namespace BizRules.Client.Wpf.ViewModels
         public void Handle(DataModelSaveMessage message)
         {
             // A failed save is only shown in a message box. The exception goes no further.
-            var repoEmployee = RepositoryProvider.Current.GetRepository(message.DataModel.GetType());
+            var repository = RepositoryProvider.Current.GetRepository(message.DataModel.GetType());
             try
             {
-                repoEmployee.Save(message.DataModel);
+                repository.Save(message.DataModel);
                 PublishStatus("Saved", message.DataModel);
             }
             catch (Exception ex)
@@ -181,10 +181,10 @@ namespace BizRules.Client.Wpf.ViewModels
         public void Handle(DataModelDeleteMessage message)
         {
             // A failed delete is only shown in a message box, as with saving.
-            var repoEmployee = RepositoryProvider.Current.GetRepository(message.DataModel.GetType());
+            var repository = RepositoryProvider.Current.GetRepository(message.DataModel.GetType());
             try
             {
-                repoEmployee.Delete(message.DataModel);
+                repository.Delete(message.DataModel);
                 PublishStatus("Deleted", message.DataModel);
             }
             catch (Exception ex)
@@ -214,8 +214,8 @@ namespace BizRules.Client.Wpf.ViewModels
             // Sequences, DataTable and DataSet always open a new result panel. Other results go to
             // the status bar unless ShowSimpleCommandResults is set. A List<int> is not an
             // IEnumerable<object>, so it goes to the status bar.
-            var showCR = GlobalSettings.ShowSimpleCommandResults || (result is IEnumerable<object> || (result is System.Data.DataTable) || result is System.Data.DataSet);
-            if (showCR)
+            var showResults = GlobalSettings.ShowSimpleCommandResults || (result is IEnumerable<object> || (result is System.Data.DataTable) || result is System.Data.DataSet);
+            if (showResults)
                 BottomTools.ActivateItem(new CommandResultViewModel(message.Function, result));
             else
                 Status.CurrentStatus = result.ToStringSafe();

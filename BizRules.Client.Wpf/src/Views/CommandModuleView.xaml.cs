@@ -6,7 +6,7 @@ namespace BizRules.Client.Wpf.Views
     public partial class CommandModuleView : UserControl
     {
         /// <summary>
-        /// Only loads the XAML. The view is an empty grid with no named parts to bind.
+        /// Only loads the XAML: the module name and its commands bind by x:Name.
         /// </summary>
         public CommandModuleView()
         {

@@ -52,10 +52,8 @@ namespace BizRules.Client.Wpf.ViewModels.Domain
 			{
 				// Underscores are doubled because WPF menu headers treat a single underscore as an
 				// access key marker.
-				var list = from m in Methods
-						   select new MethodDescription(m.Signature.Replace("_", "__"), m.Description);
-
-				return list;
+				return from m in Methods
+					   select new MethodDescription(m.Signature.Replace("_", "__"), m.Description);
             }
         }
 	}
