@@ -160,7 +160,7 @@ def cmdSendMail():
 		[TestMethod]
 		public void CorrectlyBuildsPyFunction()
 		{
-			BizRuleDataModel module = (BizRuleDataModel) BizRuleDataModel.FindByModuleName(MODULE_NAME);
+			BizRuleDataModel module = BizRuleDataModel.FindByModuleName(MODULE_NAME);
 			BizRuleCmdDataModel cmd = module.Commands.First(x => x.CommandName == CMD_NAME);
 			PyFunction fn = ScriptFactory.Current.CreateFunction(cmd.Function, cmd.CommandName);
 			Assert.AreEqual(fn.ParameterList.Count(), 2);
@@ -177,13 +177,13 @@ def cmdSendMail():
 		[TestMethod]
 		public void CanExtractScriptCommandsIntoFunctions()
 		{
-			BizRuleDataModel module = (BizRuleDataModel) BizRuleDataModel.FindByModuleName(MODULE_NAME);
+			BizRuleDataModel module = BizRuleDataModel.FindByModuleName(MODULE_NAME);
 			IEnumerable<PyFunction> fnList = module.GetDefinedCommandFunctions();
-			PyFunction cmdWithOneParam = fnList.FirstOrDefault(x => x.Declaration == "cmdDoThis(intX, intY)");
-			Assert.IsNotNull(cmdWithOneParam);
-			Assert.AreEqual(cmdWithOneParam.NameOnly, "cmdDoThis");
-			Assert.IsTrue(cmdWithOneParam.HasParameterList);
-			foreach (var param in cmdWithOneParam.ParameterList)
+			PyFunction cmdWithTwoParams = fnList.FirstOrDefault(x => x.Declaration == "cmdDoThis(intX, intY)");
+			Assert.IsNotNull(cmdWithTwoParams);
+			Assert.AreEqual(cmdWithTwoParams.NameOnly, "cmdDoThis");
+			Assert.IsTrue(cmdWithTwoParams.HasParameterList);
+			foreach (var param in cmdWithTwoParams.ParameterList)
 			{
 				Assert.AreEqual(param.ParameterType, typeof(int));
 			}
@@ -199,7 +199,7 @@ def cmdSendMail():
 		[TestMethod]
 		public void CallingHostObjectMethod()
 		{
-			BizRuleDataModel module = (BizRuleDataModel)BizRuleDataModel.FindByModuleName(MODULE_NAME);
+			BizRuleDataModel module = BizRuleDataModel.FindByModuleName(MODULE_NAME);
 			IRuntimeExecuter executer = ScriptFactory.Current.FindExecuter(module);
 			// Calls the Python function by name directly, without any stored command; a null
 			// target is enough since cmdDoThis never reads _target.
@@ -210,32 +210,32 @@ def cmdSendMail():
 		[TestMethod]
 		public void WillRunStoredCommand()
 		{
-			BizRuleDataModel module = (BizRuleDataModel)BizRuleDataModel.FindByModuleName(MODULE_NAME);
+			BizRuleDataModel module = BizRuleDataModel.FindByModuleName(MODULE_NAME);
 			// Runs cmdDoThis through the stored command, so 3 + 3 gives 6.
 			object result = RunStoredCommand(module, CMD_NAME, null, 3, 3);
 			Assert.AreEqual(Convert.ToInt32(result), 6);
 		}
 		
 		[TestMethod]
-		public void ExtenalDllIsCallable()
+		public void ExternalDllIsCallable()
 		{
-			const string CMD_NAME = "cmdSendMail";
+			const string SEND_MAIL = "cmdSendMail";
 			Repository<SaleDataModel> saleRepo = RepositoryProvider.Current.GetRepository<SaleDataModel>();
 			SaleDataModel sale = saleRepo.Create();
 			Repository<CustomerDataModel> custRepo = RepositoryProvider.Current.GetRepository<CustomerDataModel>();
 			CustomerDataModel cust = custRepo.GetAll().FirstOrDefault(x => x.Name == "Bob");
 			sale.CustomerId = cust.Id;
 
-			BizRuleDataModel module = (BizRuleDataModel)BizRuleDataModel.FindByModuleName("Sale Commands");
+			BizRuleDataModel module = BizRuleDataModel.FindByModuleName("Sale Commands");
 			IRuntimeExecuter executer = ScriptFactory.Current.FindExecuter(module);
 			// Bob has an email address, so the script sends mail and returns True.
-			object result = executer.ExecuteCommand(sale, CMD_NAME, DefaultExecuter.NoParams);
+			object result = executer.ExecuteCommand(sale, SEND_MAIL, DefaultExecuter.NoParams);
 			Assert.IsTrue(Convert.ToBoolean(result));
 			
 			cust = custRepo.GetAll().FirstOrDefault(x => x.Name == "Suzy");
 			sale.CustomerId = cust.Id;
 			// Suzy has no email, so the script skips sending and returns False.
-			result = executer.ExecuteCommand(sale, CMD_NAME, DefaultExecuter.NoParams);
+			result = executer.ExecuteCommand(sale, SEND_MAIL, DefaultExecuter.NoParams);
 			Assert.IsFalse(Convert.ToBoolean(result));
 		}
 

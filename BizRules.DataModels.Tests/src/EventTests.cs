@@ -50,7 +50,7 @@ namespace BizRules.DataModels.Tests
 			productRepo.Save(product);
 
 			//
-			// We'll put two commands in a module
+			// We'll put event handlers in two modules
 			//
 			Repository<BizRuleDataModel> moduleRepo = provider.GetRepository<BizRuleDataModel>();
 			BizRuleDataModel module = moduleRepo.Create();
@@ -181,8 +181,8 @@ def onDeserialized(sender, e):
 			Assert.AreEqual(sale.PromoCode, PROMO_CODE);
 			
 			Repository<ProductDataModel> productRepo = RepositoryProvider.Current.GetRepository<ProductDataModel>();
-			ProductDataModel orig = productRepo.GetAll().FirstOrDefault(x => x.Name == "Marbles");
-			ProductDataModel prod = productRepo.GetAll().FirstOrDefault(x => x.Name == "Jacks");
+			ProductDataModel marbles = productRepo.GetAll().FirstOrDefault(x => x.Name == "Marbles");
+			ProductDataModel jacks = productRepo.GetAll().FirstOrDefault(x => x.Name == "Jacks");
 
 			//
 			// We'll add some orders. The line item saves will go to the database, but the
@@ -191,14 +191,14 @@ def onDeserialized(sender, e):
 			Repository<SaleProductDataModel> itemRepo = RepositoryProvider.Current.GetRepository<SaleProductDataModel>();
 			SaleProductDataModel item = itemRepo.Create();
 			item.SaleId = sale.Id;
-			item.ProductId = orig.Id;
+			item.ProductId = marbles.Id;
 			item.Sequence = 0;
 			// Marbles costs 1 and Jacks costs 10; they are the products the discount is applied
 			// to.
 			sale.LineItems.Add(item);
 			item = itemRepo.Create();
 			item.SaleId = sale.Id;
-			item.ProductId = prod.Id;
+			item.ProductId = jacks.Id;
 			item.Sequence = 1;
 			sale.LineItems.Add(item);
 
@@ -207,9 +207,9 @@ def onDeserialized(sender, e):
 			// total is the expected 10% off.
 			//
 			repo.Save(sale);
-			decimal org = orig.Price + prod.Price;
+			decimal fullPrice = marbles.Price + jacks.Price;
 			// (1 + 10) * 0.9 = 9.9 is the expected total.
-			Assert.AreEqual(org * .9M, sale.TotalPrice);
+			Assert.AreEqual(fullPrice * .9M, sale.TotalPrice);
 
 			//
 			// Ensure that if we clear the JULY promo, the total comes back
@@ -217,7 +217,7 @@ def onDeserialized(sender, e):
 			//
 			sale.PromoCode = "NONE";
 			repo.Save(sale);
-			Assert.AreEqual(org, sale.TotalPrice);
+			Assert.AreEqual(fullPrice, sale.TotalPrice);
 		}
 
 		///
