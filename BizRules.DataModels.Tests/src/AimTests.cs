@@ -12,7 +12,7 @@ using Aim.Security;
 namespace BizRules.DataModels.Tests
 {
 	///
-	/// The Aim helpers the jobs rest on
+	/// The Aim helpers
 	///
 	[TestClass]
 	public class AimTests
