@@ -35,8 +35,9 @@ namespace Aim.Scripting
       // early instead of recursing, other threads wait for the lock.
       if(Interlocked.Read(ref m_Initializing) == Thread.CurrentThread.ManagedThreadId) return;
       // Runs the body only while no executer list exists, so initialization happens once until
-      // DisposeExecuters clears the list.
-      Lock.Lock(() => null == m_Executers, () => {
+      // DisposeExecuters clears the list; while another thread still fills the list, this one
+      // waits for the lock.
+      Lock.Lock(() => null == m_Executers || 0 != Interlocked.Read(ref m_Initializing), () => {
         Interlocked.Exchange(ref m_Initializing, Thread.CurrentThread.ManagedThreadId);
         try
         {

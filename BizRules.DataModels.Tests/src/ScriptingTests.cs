@@ -48,16 +48,22 @@ namespace BizRules.DataModels.Tests
 		}
 
 		///
-		/// Runs a hook before it hands out the definitions
+		/// Runs a hook before it hands out the definitions, and another before it builds an executer
 		///
 		private class HookedProvider : ScriptProvider
 		{
-			public Action Hook;
+			public Action Hook = () => { }, Building = () => { };
 
 			public override IEnumerable<IScriptDefinition> GetAllDefinitions()
 			{
 				Hook();
 				return base.GetAllDefinitions();
+			}
+
+			public override IRuntimeExecuter CreateRuntimeExecuter()
+			{
+				Building();
+				return base.CreateRuntimeExecuter();
 			}
 		}
 
@@ -213,14 +219,21 @@ def cmdDynamic():
 			Assert.IsNotNull(provider.FindExecuter(m_Module));
 		}
 
+		///
+		/// Another thread waits while the definitions are read and while their executers are built
+		///
 		[TestMethod]
-		public void FindingWaitsForAnotherThreadsInitialization()
+		[DataRow(false)]
+		[DataRow(true)]
+		public void FindingWaitsForAnotherThreadsInitialization(bool whileBuilding)
 		{
 			System.Threading.ManualResetEventSlim entered = new System.Threading.ManualResetEventSlim(), release = new System.Threading.ManualResetEventSlim();
-			HookedProvider provider = new HookedProvider { Hook = () => { entered.Set(); release.Wait(); } };
+			Action hold = () => { entered.Set(); release.Wait(); };
+			HookedProvider provider = whileBuilding ? new HookedProvider { Building = hold } : new HookedProvider { Hook = hold };
 			Task first = Task.Run(() => provider.FindExecuter(m_Module));
 			entered.Wait();
-			Task<IRuntimeExecuter> second = Task.Run(() => provider.FindExecuter(m_Module));
+			// Its own thread, so a busy thread pool cannot delay its start past the wait below
+			Task<IRuntimeExecuter> second = Task.Factory.StartNew(() => provider.FindExecuter(m_Module), TaskCreationOptions.LongRunning);
 			Assert.IsFalse(second.Wait(300));
 			release.Set();
 			Assert.IsNotNull(second.Result);
