@@ -27,8 +27,7 @@ namespace Aim.Security
             byte[] key = rdb.GetBytes(16);
             byte[] iv = rdb.GetBytes(16);
 
-            SymmetricAlgorithm provider = new RijndaelManaged { Key = key, IV = iv };
-            return provider;
+            return new RijndaelManaged { Key = key, IV = iv };
         }
 
         public static string Encrypt(string clearText, string salt, string clearTextPassword)
