@@ -58,9 +58,7 @@ namespace Aim.Scripting
 
 		public override int GetHashCode()
 		{
-			var fh = FastHash.Start;
-			fh = fh.Hash( Declaration );
-			return fh.Hash( Definition );
+			return FastHash.Start.Hash( Declaration ).Hash( Definition );
 		}
 
 		private void BuildParameterList()

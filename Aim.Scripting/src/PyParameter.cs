@@ -46,10 +46,7 @@ namespace Aim.Scripting
 
 		public override int GetHashCode()
 		{
-			var fh = FastHash.Start;
-			fh = fh.Hash( ParameterName );
-			fh = fh.Hash( ParameterType );
-			return fh.Hash( Value );
+			return FastHash.Start.Hash( ParameterName ).Hash( ParameterType ).Hash( Value );
 		}
 
 		private void SetParameterType()
