@@ -4,7 +4,7 @@ using System.Windows.Controls;
 namespace BizRules.Client.Wpf.Views {
     public partial class CommandModuleListView : UserControl {
         /// <summary>
-        /// Placeholder view with an empty grid; it has no content of its own.
+        /// Only loads the XAML: the command modules bind by x:Name to Items.
         /// </summary>
         public CommandModuleListView() {
             this.InitializeComponent();
